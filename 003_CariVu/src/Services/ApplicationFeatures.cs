@@ -1,0 +1,21 @@
+namespace CariVu.Services
+{
+    /// <summary>
+    /// Any is 0, the value an unset ApplicationFeature holds.
+    /// </summary>
+    public enum ApplicationFeature
+    {
+        Any,
+        VideoAcquisition,   // Video migration
+        ComparisonMode,
+        AlignmentAid,
+        ClearVu,
+        CustomSeries,
+        ImageFiltering,
+    }
+
+    public interface IApplicationFeatureAcl
+    {
+        bool SupportsFeature(ApplicationFeature ApplicationFeature);
+    }
+}

@@ -1,0 +1,17 @@
+using System.Windows.Controls;
+
+using CariVu.Properties;
+using CariVu.ViewModel;
+using CariVu.Utility;
+
+namespace CariVu.View
+{
+  public partial class SeriesSelectionPage : DexCapturePage {
+    /// <summary>
+    /// Inherits window-level input binding propagation from DexCapturePage.
+    /// </summary>
+    public SeriesSelectionPage() {
+      InitializeComponent();
+    }
+  }
+}

@@ -1,0 +1,15 @@
+using System.Windows.Controls;
+
+namespace CariVu.View
+{
+    public partial class ThumbnailButtonView
+    {
+        /// <summary>
+        /// Builds the view from its XAML; this code-behind adds no behaviour of its own.
+        /// </summary>
+        public ThumbnailButtonView()
+        {
+            InitializeComponent();
+        }
+    }
+}

@@ -1,0 +1,12 @@
+using System.Windows.Controls;
+
+namespace CariVu.View
+{
+    public partial class VideoControlView
+    {
+        public VideoControlView()
+        {
+            InitializeComponent();
+        }
+    }
+}

@@ -1,0 +1,14 @@
+using System.Windows.Controls;
+
+namespace CariVu.View
+{
+    public partial class VideoFeedView
+    {
+        
+        public VideoFeedView()
+        {
+            InitializeComponent();
+        }
+
+    }
+}

@@ -1,0 +1,33 @@
+using System.Drawing;
+using CariVu.Algorithm.Core;
+
+namespace Dental.Acquisition.Camera.CariVu
+{
+    /// <summary>
+    /// The processor does nothing unless the context asks for fast acquire. Result keeps the last
+    /// bitmap produced, because nothing here clears it.
+    /// </summary>
+    public class FastAcquirePreProcessor : IFramePreProcessor
+    {
+        /// <summary>
+        /// This instance is static, so every processor shares one exposure tracker.
+        /// </summary>
+        static readonly AutoCameraExposure AutoCapture = new AutoCameraExposure();
+
+        public string Name => "FastAcquireProcessor";
+
+        public void Process(ref Bitmap frame, AcquisitionContext context)
+        {
+            if (!context.FastAcquire)
+            {
+                return;
+            }
+
+            Bitmap fast;
+            AutoCapture.ForCariVuDevice(frame, out fast);
+            Result = fast;
+        }
+
+        public object Result { get; private set; }
+    }
+}

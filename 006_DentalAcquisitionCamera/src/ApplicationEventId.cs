@@ -1,0 +1,7 @@
+namespace Dental.Acquisition.Camera
+{
+    public enum ApplicationEventId
+    {
+        ProcessorError
+    }
+}

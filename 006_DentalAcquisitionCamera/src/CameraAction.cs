@@ -1,0 +1,10 @@
+namespace Dental.Acquisition.Camera
+{
+    public enum CameraAction
+    {
+        PreviewPauseContinue,
+        Acquire,
+        Next,
+        Prev
+    }
+}

@@ -1,0 +1,8 @@
+namespace Dental.Acquisition.Camera
+{
+    public enum CameraPlayPauseStatus
+    {
+        Play,
+        Pause
+    }
+}

@@ -1,0 +1,9 @@
+namespace Dental.Acquisition.Camera
+{
+    public enum DeviceTypes
+    {
+        Any,
+        Transillumination,
+        Photo
+    }
+}
