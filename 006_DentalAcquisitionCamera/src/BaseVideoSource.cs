@@ -366,6 +366,7 @@ namespace Dental.Acquisition.Camera
         private void VideoSourceError(object sender, VideoSourceErrorEventArgs eventArgs)
         {
             Console.WriteLine(eventArgs.Description);
+            OnError(this, new CameraErrorEventArgs(new Exception(eventArgs.Description)));
         }
 
         protected virtual void OnStatusEvent(object sender, CameraStatusEventArgs e)
@@ -414,7 +415,12 @@ namespace Dental.Acquisition.Camera
             {
                 if (_softwareSnapshotFrame != null)
                 {
-                    OnNewStill(ProcessFrame(_softwareSnapshotFrame));
+                    // Pre-processors may change the frame in place, so they get a copy and the
+                    // held frame stays as the device delivered it.
+                    using (var frame = (Bitmap) _softwareSnapshotFrame.Clone())
+                    {
+                        OnNewStill(ProcessFrame(frame));
+                    }
                 }
             }
         }
