@@ -39,7 +39,7 @@ namespace CariVu.Modules
 		public static INavigationService NorreDexNavigation()
 		{
 			var navigator = GlobalNavigation as IMutableNavigationService;
-			navigator?.AddPage<LicensingPageNorreDex>(NavigationConstants.License, null);
+			navigator?.AddPage<LicensingPageNorreDex>(NavigationConstants.License, null, "");
 
 			return navigator as INavigationService;
 		}
@@ -47,7 +47,7 @@ namespace CariVu.Modules
 		public static INavigationService TechPreviewNavigation()
 		{
 			var navigator = GlobalNavigation as IMutableNavigationService;
-			navigator?.AddPage<LicensingPageTechPreview>(NavigationConstants.License, null);
+			navigator?.AddPage<LicensingPageTechPreview>(NavigationConstants.License, null, "");
 
 			return navigator as INavigationService;
 		}

@@ -23,7 +23,8 @@ namespace CariVu.Utilities
         public Point minPosition;
         public Point maxPosition;
         /// <summary>
-        /// This is a WPF Rect, which holds doubles, not the integer RECT used by native code.
+        /// The integer Rect of WindowPlacement.cs (CariVu.Utilities), matching the native RECT; the
+        /// Point fields above are likewise that file's integer Point, matching the native POINT.
         /// </summary>
         public Rect normalPosition;
     }
