@@ -4,7 +4,7 @@ using System.Drawing;
 using System.Windows.Forms;
 using System.Drawing.Printing;
 using System.Resources;
-using JalroTra.DS.DigeXam.Controls;
+using KaVo.DS.DigeXam.Controls;
 
 namespace VixWinLogBook
 {
@@ -30,21 +30,21 @@ namespace VixWinLogBook
         /// Button "2.3.2.2.27_Close_button".
         /// Tooltip text: (m_btnClose.ToolTip).
         /// </summary>
-        private JalroTra.DS.DigeXam.Controls.EXamButton m_btnClose;
+        private KaVo.DS.DigeXam.Controls.EXamButton m_btnClose;
 
         /// <summary>
         /// Name: m_btnPrintConfig
         /// Button "2.3.2.2.24_PrintConfig_button".
         /// Tooltip text: (m_btnPrintConfig.ToolTip).
         /// </summary>
-        private JalroTra.DS.DigeXam.Controls.EXamButton m_btnPrintConfig;
+        private KaVo.DS.DigeXam.Controls.EXamButton m_btnPrintConfig;
 
         /// <summary>
         /// Name: m_btnPrint
         /// Button "2.3.2.2.27_Print_button".
         /// Tooltip text: (m_btnPrint.ToolTip).
         /// </summary>
-		private JalroTra.DS.DigeXam.Controls.EXamButton m_btnPrint;
+		private KaVo.DS.DigeXam.Controls.EXamButton m_btnPrint;
 
         /// <summary>
         /// Name: m_printPreview
@@ -219,9 +219,9 @@ namespace VixWinLogBook
             this.components = new System.ComponentModel.Container();
             System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(DlgPrint));
             this.m_printPreview = new System.Windows.Forms.PrintPreviewControl();
-            this.m_btnClose = new JalroTra.DS.DigeXam.Controls.EXamButton();
-            this.m_btnPrintConfig = new JalroTra.DS.DigeXam.Controls.EXamButton();
-            this.m_btnPrint = new JalroTra.DS.DigeXam.Controls.EXamButton();
+            this.m_btnClose = new KaVo.DS.DigeXam.Controls.EXamButton();
+            this.m_btnPrintConfig = new KaVo.DS.DigeXam.Controls.EXamButton();
+            this.m_btnPrint = new KaVo.DS.DigeXam.Controls.EXamButton();
             this.m_rdoGroupByPatient = new System.Windows.Forms.RadioButton();
             this.m_rdoGroupByImageType = new System.Windows.Forms.RadioButton();
             this.m_printDialog = new System.Windows.Forms.PrintDialog();
