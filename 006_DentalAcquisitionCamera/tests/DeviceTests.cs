@@ -74,6 +74,7 @@ namespace Dental.Acquisition.Camera.Tests
         [Test]
         public void DirectShowProvider_ListsTheAttachedDevices()
         {
+            Environment.SetEnvironmentVariable(DevicesVariable, null);
             var provider = new AttachedDeviceDirectShowProvider();
             Assert.That(provider.AllAttachedDevices(), Is.Empty);
 
