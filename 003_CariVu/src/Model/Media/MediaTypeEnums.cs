@@ -23,6 +23,10 @@ namespace CariVu.Model.Media
         Visible,
         Closed,
         Expanded,
-        Open
+        Open,
+        RestoredExpansion,
+        FinalExpansion,
+        RestoredCollapse,
+        FinalCollapse
     }
 }
