@@ -56,7 +56,7 @@ namespace CariVu.BangLib
             return StringToDate(dateString, DateFormats);
         }
 
-        public static string FormatDateStringAsShortDate(string dateString)
+        public static string FormatDateStringAsShortDate(this string dateString)
         {
             var date = DateFromString(dateString);
             // DateTime.MinValue stands for "no usable date", so blank or unparsable input gives

@@ -6,6 +6,7 @@ using System.Windows.Media.Imaging;
 using CariVu.Algorithm.Core;
 using CariVu.Algorithm.Utility;
 using CariVu.Model.Media;
+using Dental.Acquisition.Camera;
 using Dental.Teeth.Utility;
 
 
@@ -31,7 +32,7 @@ namespace CariVu.Converters
                return null;
             }
 
-            var bitmapSource = ProcessImage(Converter.BitmapSourceToBitmapUsingPixelCopy(image),
+            var bitmapSource = ProcessImage(image.ToBitmapUsingPixelCopy(),
                 ToothType.Type(stillImage.ToothNumber));
 
             return bitmapSource;

@@ -4,6 +4,7 @@ using System.Windows.Media.Imaging;
 using CariVu.Model.Media;
 using CariVu.Services;
 using Dental.Acquisition.Camera;
+using CariVu.ViewModel;
 
 namespace CariVu.Design
 {

@@ -1,5 +1,6 @@
 using System;
 using CariVu.Services;
+using CariVu.ViewModel;
 
 namespace CariVu.Design
 {

@@ -125,7 +125,7 @@ namespace CariVu.Design
 
         }
 
-        public DeviceTypes DeviceType => DeviceTypes.CariVu;
+        public DeviceTypes DeviceType => DeviceTypes.Transillumination;
 
         /// <summary>
         /// Runs on a thread-pool thread, so subscribers receive frames off the UI thread.
@@ -145,7 +145,7 @@ namespace CariVu.Design
 
             _ind++;
 
-            BitmapSource tsource = Converter.BitmapToBitmapSourceUsingPixelCopy ( bitmap );
+            BitmapSource tsource = bitmap.ToBitmapSourceUsingPixelCopy ();
             if ( tsource == null ) return;
             // Freezing lets the UI thread use a source created on the timer thread.
             tsource.Freeze ();

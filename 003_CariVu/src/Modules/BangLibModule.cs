@@ -5,7 +5,6 @@ using CariVu.Utilities;
 using Dental.Acquisition;
 using Dental.Acquisition.Camera;
 using Dental.Acquisition.Camera.CariVu;
-using Dental.Acquisition.Camera.Pedals;
 using Ninject.Activation;
 using Ninject.Modules;
 

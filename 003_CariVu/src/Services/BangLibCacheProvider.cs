@@ -155,7 +155,7 @@ namespace CariVu.Services
 
         private void CommitImage(CacheMedia item, IntPtr patient, string date, string time, StringBuilder imageId)
         {
-            var xdbImageType = item.AcquisitionLocation == AcquisitionLocation.ExtraOral ? XdbImageType.XIT_Extra : XdbImageType.XIT_Intra;
+            var xdbImageType = item.AcquisitionLocation == AcquisitionLocation.ExtraOral ? XdbImageType.TYPE_EXTRAORAL : XdbImageType.TYPE_INTRAORAL;
             var deviceName = item.MediaType == SydaviaMediaType.CariVu ? "CariVu" : item.CaptureDeviceName;
             var result = BangLib.XpatTryAddImageFile(patient, 
                                                      item.LocalPath,
@@ -178,7 +178,7 @@ namespace CariVu.Services
         {
             try
             {
-                var xdbImageType = item.AcquisitionLocation == AcquisitionLocation.ExtraOral ? XdbImageType.XIT_Extra : XdbImageType.XIT_Intra;
+                var xdbImageType = item.AcquisitionLocation == AcquisitionLocation.ExtraOral ? XdbImageType.TYPE_EXTRAORAL : XdbImageType.TYPE_INTRAORAL;
                 var deviceName = item.MediaType == SydaviaMediaType.CariVu ? "CariVu" : item.CaptureDeviceName;
                 var result = BangLib.XpatTryAddVideoFiles(patient, item.LocalPath, xdbImageType, item.ToothNumber, date, time, deviceName, videoId);
                 if (result == false)

@@ -1,6 +1,5 @@
 using CariVu.BangLib;
 using CariVu.Model;
-using Dental.Teeth.Utility.Interfaces;
 using System;
 
 namespace CariVu.Services

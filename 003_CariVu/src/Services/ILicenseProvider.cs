@@ -1,11 +1,9 @@
 using System;
 using System.Windows;
 using Dental.Teeth.Utility;
-using Dental.Teeth.Utility.Interfaces;
 using GalaSoft.MvvmLight.Threading;
 using CariVu;
 using CariVu.View;
-using CariVu.View.NavPages;
 using CariVu.Model;
 
 namespace CariVu.Services

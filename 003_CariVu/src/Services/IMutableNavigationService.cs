@@ -2,7 +2,6 @@ using System.Windows;
 using CariVu.Model;
 using CariVu.View;
 using GalaSoft.MvvmLight;
-using CariVu.View.NavPages;
 
 namespace CariVu.Services
 {

@@ -1,5 +1,4 @@
 using CariVu.Model;
-using CariVu.Model.Config;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
 

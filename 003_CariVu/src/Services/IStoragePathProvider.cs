@@ -1,6 +1,5 @@
 using CariVu.BangLib;
 using Dental.Teeth.Utility;
-using Dental.Teeth.Utility.Interfaces;
 using GalaSoft.MvvmLight.Threading;
 using CariVu.Model;
 

@@ -227,7 +227,7 @@ namespace CariVu.Services
 		{
 			// Only the lines flagged in ComSignalType are watched. CD and CTS both act as pedal 1,
 			// and DSR acts as pedal 2.
-			if ((_pedalSettings.ComSignalType & ComSignalType.RLSD) != ComSignalType.NotRequired)
+			if ((_pedalSettings.ComSignalType & ComSignalType.RLSD) != ComSignalType.None)
 				if (_serialPort.CDHolding && !_lastCdHolding)
 				{
 					_lastCdHolding = true;
@@ -239,7 +239,7 @@ namespace CariVu.Services
 					ProcessPedalDownUp();
 				}
 
-			if ((_pedalSettings.ComSignalType & ComSignalType.CTS) != ComSignalType.NotRequired)
+			if ((_pedalSettings.ComSignalType & ComSignalType.CTS) != ComSignalType.None)
 				if (_serialPort.CtsHolding && !_lastCtsHolding)
 				{
 					_lastCtsHolding = true;
@@ -251,7 +251,7 @@ namespace CariVu.Services
 					ProcessPedalDownUp();
 				}
 
-			if ((_pedalSettings.ComSignalType & ComSignalType.DSR) != ComSignalType.NotRequired)
+			if ((_pedalSettings.ComSignalType & ComSignalType.DSR) != ComSignalType.None)
 				if (_serialPort.DsrHolding && !_lastDsrHolding)
 				{
 					_lastDsrHolding = true;

@@ -4,7 +4,6 @@ using System.ComponentModel;
 using System.Runtime.CompilerServices;
 using System.Threading.Tasks;
 using CariVu.Annotations;
-using CariVu.Base.Services;
 using CariVu.Logging;
 using CariVu.Model;
 using CariVu.Properties;

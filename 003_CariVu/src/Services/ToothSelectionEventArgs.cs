@@ -1,4 +1,5 @@
 using System;
+using CariVu.ViewModel;
 
 namespace CariVu.Services
 {

@@ -1,5 +1,6 @@
 using System;
 using CariVu.Model.Series;
+using CariVu.ViewModel;
 
 namespace CariVu.Services
 {

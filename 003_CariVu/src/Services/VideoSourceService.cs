@@ -1,4 +1,3 @@
-using CariVu.Algorithm.Preview;
 using CariVu.Model;
 using Dental.Acquisition.Camera;
 using GalaSoft.MvvmLight.Messaging;
@@ -7,6 +6,7 @@ using System.Collections.ObjectModel;
 using System.ComponentModel;
 using System.Linq;
 using System.Windows.Threading;
+using CariVu.ViewModel;
 
 namespace CariVu.Services
 {
@@ -38,8 +38,8 @@ namespace CariVu.Services
             // Captured on the constructing thread so camera button handlers, which arrive on the
             // device's thread, can marshal onto it.
             _dispatcher = Dispatcher.CurrentDispatcher;
-            // Starts as Down until the camera reports its first power event.
-            CameraPowerStatus = CameraPowerStatus.Down;
+            // Starts as Off until the camera reports its first power event.
+            CameraPowerStatus = CameraPowerStatus.Off;
 
             _toothSelectionService = toothSelectionService;
             _toothSelectionService.ActiveToothUpdated += ToothSelectionServiceOnActiveToothUpdated;
@@ -117,12 +117,12 @@ namespace CariVu.Services
                     ActiveVideoSource = lastDevice;
                     break;
                 case AcquisitionModality.CariVu:
-                    ActiveVideoSource = VideoSources.FirstOrDefault(v => v.DeviceType == DeviceTypes.CariVu);
+                    ActiveVideoSource = VideoSources.FirstOrDefault(v => v.DeviceType == DeviceTypes.Transillumination);
                     break;
                 default:
-                    ActiveVideoSource = (lastDevice?.DeviceType == DeviceTypes.ImageSource ? lastDevice : null)
-                                     ?? VideoSources.FirstOrDefault(v => v.DeviceType == DeviceTypes.ImageSource)
-                                     ?? VideoSources.FirstOrDefault(v => v.DeviceType == DeviceTypes.CariVu);
+                    ActiveVideoSource = (lastDevice?.DeviceType == DeviceTypes.Photo ? lastDevice : null)
+                                     ?? VideoSources.FirstOrDefault(v => v.DeviceType == DeviceTypes.Photo)
+                                     ?? VideoSources.FirstOrDefault(v => v.DeviceType == DeviceTypes.Transillumination);
                     break;
             }
 
@@ -188,7 +188,7 @@ namespace CariVu.Services
                 _activeVideoSource.StatusEvent += OnStatusEvent;
                 // Capture mode must be set before Initialize runs through the license callback;
                 // ModulePreferencesChanged keeps it in step afterwards.
-                _activeVideoSource.CaptureMode = _modulePreferences.Modes == Modes.CariLite ? DeviceCaptureMode.CariLite : DeviceCaptureMode.CariVu;
+                _activeVideoSource.CaptureMode = _modulePreferences.Modes == Modes.Still ? DeviceCaptureMode.Still : DeviceCaptureMode.Video;
 
                 SetupContextCallback(_activeVideoSource);
 
@@ -212,7 +212,7 @@ namespace CariVu.Services
             switch (feature)
             {
                 case ApplicationFeature.AlignmentAid:
-                    return ActiveVideoSource.DeviceType == DeviceTypes.CariVu;
+                    return ActiveVideoSource.DeviceType == DeviceTypes.Transillumination;
 
                 case ApplicationFeature.Any:
                 case ApplicationFeature.VideoAcquisition:
@@ -258,7 +258,7 @@ namespace CariVu.Services
                 case nameof(_modulePreferences.Modes):
                     if (ActiveVideoSource != null)
                     {
-                        ActiveVideoSource.CaptureMode = _modulePreferences.Modes == Modes.CariLite ? DeviceCaptureMode.CariLite : DeviceCaptureMode.CariVu;
+                        ActiveVideoSource.CaptureMode = _modulePreferences.Modes == Modes.Still ? DeviceCaptureMode.Still : DeviceCaptureMode.Video;
                     }
                     break;
 
@@ -286,12 +286,12 @@ namespace CariVu.Services
             CameraPowerStatus = e.Status;
             switch (e.Status)
             {
-                case CameraPowerStatus.Up:
+                case CameraPowerStatus.On:
                     ActiveVideoSource?.PreviewContinue();
                     break;
 
-                case CameraPowerStatus.Down:
-                case CameraPowerStatus.Sleep:
+                case CameraPowerStatus.Off:
+                case CameraPowerStatus.Disconnected:
                     ActiveVideoSource?.PreviewPause();
                     break;
 
@@ -325,11 +325,11 @@ namespace CariVu.Services
 
             switch (e.Action)
             {
-                case CameraAction.FocusButton:
+                case CameraAction.PreviewPauseContinue:
                     PreviewPause(_modulePreferences.Modes);
                     return;
 
-                case CameraAction.CaptureButton:
+                case CameraAction.Acquire:
                     // In fast-acquire mode the capture button sends no acquire message.
                     if (FastAcquire)
                     {
@@ -341,11 +341,11 @@ namespace CariVu.Services
                     _dispatcher.Invoke(() => Messenger.Default.Send(new PedalActionMessage(PedalActionEvent.Acquire, true)));
                     break;
 
-                case CameraAction.ForwardScroll:
+                case CameraAction.Next:
                     _dispatcher.Invoke(() => _toothSelectionService.NavigateToothMap(NavigationDirection.Next));
                     break;
 
-                case CameraAction.BackwardScroll:
+                case CameraAction.Prev:
                     _dispatcher.Invoke(() => _toothSelectionService.NavigateToothMap(NavigationDirection.Previous));
                     break;
 
@@ -357,7 +357,7 @@ namespace CariVu.Services
 
         /// <summary>
         /// Focus button toggles: a paused preview always resumes, but a live one pauses only in
-        /// CariLite mode.
+        /// Still mode.
         /// </summary>
         private void PreviewPause(Modes mode)
         {
@@ -367,7 +367,7 @@ namespace CariVu.Services
                 return;
             }
 
-            if (mode == Modes.CariLite)
+            if (mode == Modes.Still)
             {
                 PreviewPause();
             }

@@ -62,7 +62,7 @@ namespace CariVu.ViewModel
         {
             // Status and power events write the same flag, so whichever arrived last decides
             // whether the device counts as on.
-            _deviceOn = e.Status == CameraPlayPauseStatus.Playing;
+            _deviceOn = e.Status == CameraPlayPauseStatus.Play;
             UpdateGuidanceOn();
         }
 
@@ -77,7 +77,7 @@ namespace CariVu.ViewModel
             IVideoSource vs = _videoSourceService.ActiveVideoSource;
             // Guidance shows only for an active intraoral device that is on, with the ShowGuidance
             // preference set and a selected molar or bicuspid; tooth 0 means no selection.
-            GuidanceOn = vs?.DeviceType == DeviceTypes.Intraoral
+            GuidanceOn = vs?.DeviceType == DeviceTypes.Transillumination
                          && _deviceOn
                          && _modulePreferences.ShowGuidance
                          && ToothNumber > 0

@@ -180,7 +180,7 @@ namespace CariVu.ViewModel
 				// Extraoral saving is offered only for non-intraoral devices, and in video mode
 				// only if the licence allows saving video. An intraoral device always gives false,
 				// which forces SaveAsIop on.
-				EOAvailable = (_canSaveVideo || !value) && (!(ActiveVideoSource?.DeviceType == DeviceTypes.Intraoral));
+				EOAvailable = (_canSaveVideo || !value) && (!(ActiveVideoSource?.DeviceType == DeviceTypes.Transillumination));
 
                 if (value && !IsManualMode)
 					ManualModeInvoke(IsManualMode);
@@ -288,7 +288,7 @@ namespace CariVu.ViewModel
 		private void OnPageLoaded()
 		{
 			ShowSidebar = false;
-			if (_seriesNavigator.CurrentSeriesType == SeriesTypes.Acquisition)
+			if (_seriesNavigator.CurrentSeriesType == SeriesTypes.AdHoc)
 				ManualModeInvoke(IsManualMode);
 			ActiveVideoSourceUpdate();
 		}
@@ -381,10 +381,10 @@ namespace CariVu.ViewModel
 
 			FastSupported = !IsVideoMode;
             
-			EOAvailable = (_canSaveVideo || IsStillMode) && (!(_videoSourceService.ActiveVideoSource.DeviceType == DeviceTypes.Intraoral));
+			EOAvailable = (_canSaveVideo || IsStillMode) && (!(_videoSourceService.ActiveVideoSource.DeviceType == DeviceTypes.Transillumination));
 			
 			// An intraoral device saving as IOP forces still mode.
-			if (_videoSourceService.ActiveVideoSource.DeviceType == DeviceTypes.Intraoral && SaveAsIop )
+			if (_videoSourceService.ActiveVideoSource.DeviceType == DeviceTypes.Transillumination && SaveAsIop )
 				Still();
             // FastSupported is false only in video mode, so fast series capture falls back to
             // manual there.

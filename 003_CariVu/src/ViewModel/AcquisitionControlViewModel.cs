@@ -57,10 +57,10 @@ namespace CariVu.ViewModel
 			_modulePreferences.PropertyChanged += ModulePreferencesChanged;
 
 			// Only intraoral devices use the stored orientation; every other device, or no active
-			// source, falls back to Normal.
-			OrientationMode = _videoSourceService.ActiveVideoSource?.DeviceType == DeviceTypes.IntraOral
+			// source, falls back to Iop.
+			OrientationMode = _videoSourceService.ActiveVideoSource?.DeviceType == DeviceTypes.Transillumination
 				? _modulePreferences.OrientationMode
-				: OrientationMode.Normal;
+				: OrientationMode.Iop;
 
 			_playCommand = new RelayCommand(Toggle,
 				() => _patientLoaded && IsPowerOn &&
@@ -179,9 +179,9 @@ namespace CariVu.ViewModel
 		private void OnLoaded()
 		{
 			// Read again on load, because the active device may have changed since construction.
-			OrientationMode = _videoSourceService.ActiveVideoSource?.DeviceType == DeviceTypes.IntraOral
+			OrientationMode = _videoSourceService.ActiveVideoSource?.DeviceType == DeviceTypes.Transillumination
 				? _modulePreferences.OrientationMode
-				: OrientationMode.Normal;
+				: OrientationMode.Iop;
 
 			if (_patientService.CurrentPatient == null)
 				return;
@@ -230,7 +230,7 @@ namespace CariVu.ViewModel
 			{
 				// Preference changes are ignored for devices that are not intraoral, so they keep
 				// the Normal orientation.
-				if (_videoSourceService.ActiveVideoSource?.DeviceType == DeviceTypes.IntraOral)
+				if (_videoSourceService.ActiveVideoSource?.DeviceType == DeviceTypes.Transillumination)
 				{
 					OrientationMode = _modulePreferences.OrientationMode;
 					UpdateOrientation();
@@ -276,8 +276,8 @@ namespace CariVu.ViewModel
 		{
 			// Normal mode mirrors horizontally and Lower mode mirrors vertically. Any other mode,
 			// or no mirroring, leaves both axes false.
-			var horizontal = OrientationMode == OrientationMode.Normal && IsMirrored;
-			var vertical = OrientationMode == OrientationMode.Lower && IsMirrored;
+			var horizontal = OrientationMode == OrientationMode.Iop && IsMirrored;
+			var vertical = OrientationMode == OrientationMode.Ior && IsMirrored;
 			_videoSourceService.MirrorVideo(horizontal, vertical);
 		}
 

@@ -171,7 +171,7 @@ namespace CariVu.ViewModel
 
             // Any series type other than Single starts series capture; a Single series only ends
             // capture and adds no folder.
-            _capturingSeries = _seriesNavigator.CurrentSeriesType != SeriesType.Single;
+            _capturingSeries = _seriesNavigator.CurrentSeriesType != SeriesTypes.AdHoc;
             if (!_capturingSeries)
             {
                 return;
@@ -183,7 +183,7 @@ namespace CariVu.ViewModel
             var folder = new MediaFolderViewModel(_patientService, _applicationSessionService)
             {
                 FolderText = folderName,
-                Type =_videoSourceService.ActiveVideoSource?.DeviceType == DeviceTypes.Intraoral ? SydaviaMediaType.Video : SydaviaMediaType.XRay,
+                Type =_videoSourceService.ActiveVideoSource?.DeviceType == DeviceTypes.Transillumination ? SydaviaMediaType.Video : SydaviaMediaType.XRay,
                 FilterOn = true
             };
 
@@ -392,7 +392,7 @@ namespace CariVu.ViewModel
                                                        _patientService,
                                                        _applicationSessionService,
                                                        localToothNo,
-                                                       (_seriesNavigator.CurrentSeriesType != SeriesType.Single) && !localToothNo.Equals("0"));
+                                                       (_seriesNavigator.CurrentSeriesType != SeriesTypes.AdHoc) && !localToothNo.Equals("0"));
             var acquisition = media as IMediaAcquisition;
             if (acquisition != null)
             {

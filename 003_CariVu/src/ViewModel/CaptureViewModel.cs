@@ -346,11 +346,11 @@ namespace CariVu.ViewModel
 
         private void SetCurrentSeries()
         {
-            // The series is reset whenever its name or IsPrimary changes. A series type of Neither
+            // The series is reset whenever its name or IsPrimary changes. A series type of AdHoc
             // means no series, so acquisition stops driving auto-advance.
             _seriesNavigator.Reset();
 
-            AcquiringSeries = _seriesNavigator.CurrentSeriesType != SeriesTypes.Neither;
+            AcquiringSeries = _seriesNavigator.CurrentSeriesType != SeriesTypes.AdHoc;
             _observeSeriesUsage = AcquiringSeries;
         }
 

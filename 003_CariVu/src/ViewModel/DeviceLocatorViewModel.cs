@@ -14,7 +14,7 @@ namespace CariVu.ViewModel
             _videoSourceService.PowerEvent += VideoSourceServiceOnPowerEvent;
             // The initial value comes from the service's current status, not the field's default
             // of true.
-            SearchingForDevice = _videoSourceService.CameraPowerStatus == CameraPowerStatus.Searching;
+            SearchingForDevice = _videoSourceService.CameraPowerStatus == CameraPowerStatus.Disconnected;
         }
 
         public bool SearchingForDevice
@@ -26,8 +26,8 @@ namespace CariVu.ViewModel
         private void VideoSourceServiceOnPowerEvent(object sender, CameraPowerEventArgs cariVuCameraPowerEventArgs)
         {
             var status = cariVuCameraPowerEventArgs.Status;
-            // Any status other than Searching clears the flag.
-            SearchingForDevice = status == CameraPowerStatus.Searching;
+            // Any status other than Disconnected clears the flag.
+            SearchingForDevice = status == CameraPowerStatus.Disconnected;
         }
 
         public override void Cleanup()

@@ -47,7 +47,7 @@ namespace CariVu.ViewModel
             _videoSourceService.NewStill += VideoSourceServiceNewStill;
             // Multi-select is allowed unless the active device is handheld. With no active source,
             // it is allowed.
-            _applicationSessionService.AllowMultiSelect = _videoSourceService.ActiveVideoSource == null || !(_videoSourceService.ActiveVideoSource.DeviceType == DeviceTypes.Handheld);
+            _applicationSessionService.AllowMultiSelect = _videoSourceService.ActiveVideoSource == null || !(_videoSourceService.ActiveVideoSource.DeviceType == DeviceTypes.Transillumination);
 
             _pedalService = pedalService;
 
@@ -106,7 +106,7 @@ namespace CariVu.ViewModel
                 CurrentFrame = null;
                 // This assumes an active video source exists whenever the last used device
                 // changes.
-                _applicationSessionService.AllowMultiSelect = !(_videoSourceService.ActiveVideoSource.DeviceType == DeviceTypes.Handheld);
+                _applicationSessionService.AllowMultiSelect = !(_videoSourceService.ActiveVideoSource.DeviceType == DeviceTypes.Transillumination);
             }
         }
 
@@ -114,7 +114,7 @@ namespace CariVu.ViewModel
         {
             switch (message.Action)
             {
-                case PedalActionEvent.SinglePress:
+                case PedalActionEvent.Acquire:
                     if (_modulePreferences.Modes == Modes.Video)
                     {
                         HandleVideoAcquisition();
@@ -127,16 +127,16 @@ namespace CariVu.ViewModel
                     break;
 
                 default:
-                    // Only single presses are handled. Any other pedal action throws.
+                    // Only Acquire is handled. Any other pedal action throws.
                     throw new ArgumentOutOfRangeException();
             }
         }
 
         private void AddStillMedia(NewFrameEventArgs e, bool presentMediaAfterAcquisition = true)
         {
-            // Handheld devices store as Cari media, and all other devices as OLD.
-            SydaviaMediaType mediaType = _videoSourceService.ActiveVideoSource.DeviceType == DeviceTypes.Handheld ? SydaviaMediaType.Cari : SydaviaMediaType.OLD;
-            AcquisitionLocation acquisitionLocation = _modulePreferences.SaveAsIntraOral ? AcquisitionLocation.IntraOral : AcquisitionLocation.Extraoral;
+            // Transillumination devices store as CariVu media, and all other devices as Photo.
+            SydaviaMediaType mediaType = _videoSourceService.ActiveVideoSource.DeviceType == DeviceTypes.Transillumination ? SydaviaMediaType.CariVu : SydaviaMediaType.Photo;
+            AcquisitionLocation acquisitionLocation = _modulePreferences.SaveAsIntraOral ? AcquisitionLocation.IntraOral : AcquisitionLocation.ExtraOral;
             IStillImage result = _mediaStorageService.StageStillImage(_patientService.CurrentPatient.ExternalId, e.OriginalFrame, e.Context, e.PostProcessors, mediaType, acquisitionLocation);
             _applicationSessionService.AcquiredMedia = new AcquiredMedia(result, presentMediaAfterAcquisition);
         }

@@ -1,17 +1,14 @@
 using System.Windows;
 using CariVu.BangLib;
 using CariVu.Model;
-using CariVu.Model.ViewBound;
 using CariVu.Services;
 using CariVu.Utilities;
 using CariVu.View;
-using CariVu.View.NavPages;
 using GalaSoft.MvvmLight.Command;
 using GalaSoft.MvvmLight.Messaging;
 using GalaSoft.MvvmLight.Threading;
 using Dental.Acquisition;
 using Dental.Acquisition.Camera;
-using CariVu.Utilities.Cropping;
 
 namespace CariVu.ViewModel
 {

@@ -1,4 +1,3 @@
-using CariVu.Algorithm.Camera;
 using CariVu.BangLib;
 using CariVu.Model.Dialog;
 using CariVu.Modules;

@@ -6,8 +6,6 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Input;
 using Accord.Video.DirectShow;
-using CariVu.ApplicationExtentions;
-using CariVu.Main_View_Main_Page_Work_Flow;
 using CariVu.Model;
 using CariVu.Properties;
 using CariVu.Services;
@@ -67,7 +65,7 @@ namespace CariVu.ViewModel
             _navService.AddPage<PreferencesModuleControl>(Properties.Resources.PreferencesView_ui_ModuleHeader);
             if (_videoSourceService.ActiveVideoSource != null)
             {
-                if(_videoSourceService.ActiveVideoSource.DeviceType == DeviceTypes.CariVu)
+                if(_videoSourceService.ActiveVideoSource.DeviceType == DeviceTypes.Transillumination)
                 {
                     _navService.AddPage<PreferencesCariVuDeviceControl>(Properties.Resources.PreferencesView_ui_DeviceHeader);
                 }
@@ -239,7 +237,7 @@ namespace CariVu.ViewModel
             _navService.AddPage<PreferencesModuleControl>(Properties.Resources.PreferencesView_ui_ModuleHeader);
             if (_videoSourceService.ActiveVideoSource != null)
             {
-                if (_videoSourceService.ActiveVideoSource.DeviceType == DeviceTypes.CariVu)
+                if (_videoSourceService.ActiveVideoSource.DeviceType == DeviceTypes.Transillumination)
                 {
                     _navService.AddPage<PreferencesCariVuDeviceControl>(Properties.Resources.PreferencesView_ui_DeviceHeader);
                 }
@@ -284,9 +282,9 @@ namespace CariVu.ViewModel
         {
             switch (autoOrientationMode)
             {
-                case OrientationMode.RadiographOrientation:
+                case OrientationMode.Ior:
                     return Resources.PreferencesViewModel_GetDisplayText_Intra_oral_Radiograph_Orientation;
-                case OrientationMode.PhotographOrientation:
+                case OrientationMode.Iop:
                     return Resources.PreferencesViewModel_GetDisplayText_Intra_oral_Photograph_Orientation;
             }
             // Any enum value without a case throws, and because the whole list is built in the

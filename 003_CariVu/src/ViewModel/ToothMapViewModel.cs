@@ -242,7 +242,7 @@ namespace CariVu.ViewModel
 			{
 				if (_applicationSessionService.AcquiredMedia != null)
 				{
-					if (_seriesNavigator.CurrentSeriesType == SeriesTypes.None)
+					if (_seriesNavigator.CurrentSeriesType == SeriesTypes.AdHoc)
 						return;
 					if (!AcquiringSeries)
 						return;
@@ -272,7 +272,7 @@ namespace CariVu.ViewModel
 		{
 			// Outside a series, each tooth is flagged for capture when any planned range contains
 			// it.
-			if (_seriesNavigator.CurrentSeriesType != SeriesTypes.None)
+			if (_seriesNavigator.CurrentSeriesType != SeriesTypes.AdHoc)
 				return;
 
 			foreach (ToothViewModel tooth in Teeth)
@@ -298,7 +298,7 @@ namespace CariVu.ViewModel
 				_currentSeriesTeeth.CollectionChanged += CurrentSeriesTeethOnCollectionChanged;
 				UpdateToothSelection();
 				Ranges.Clear();
-				if (_seriesNavigator.CurrentSeriesType != SeriesTypes.None)
+				if (_seriesNavigator.CurrentSeriesType != SeriesTypes.AdHoc)
 				{
 					// A series with no ranges for the current dentition flips between baby and
 					// adult teeth. The IsPrimary setter then updates the navigator, which raises
@@ -508,7 +508,7 @@ namespace CariVu.ViewModel
 		private void UpdateToothSelection()
 		{
 			SeriesTypes series = _seriesNavigator.CurrentSeriesType;
-			AcquiringSeries = series != SeriesTypes.None || _seriesNavigator.Teeth.Count > 0;
+			AcquiringSeries = series != SeriesTypes.AdHoc || _seriesNavigator.Teeth.Count > 0;
 			if (AcquiringSeries)
 			{
 				ObservableCollection<ToothRange> ranges = _seriesNavigator.Teeth;

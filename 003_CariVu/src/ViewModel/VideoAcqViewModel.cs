@@ -87,9 +87,9 @@ namespace CariVu.ViewModel
                 {
                     return;
                 }
-                var mediaType = _videoSourceService.ActiveVideoSource.DeviceType == DeviceTypes.CariVu3DDevice
-                    ? SydaviaMediaType.Still3D
-                    : SydaviaMediaType.Still;
+                var mediaType = _videoSourceService.ActiveVideoSource.DeviceType == DeviceTypes.Transillumination
+                    ? SydaviaMediaType.CariVu
+                    : SydaviaMediaType.Photo;
                 var location = _preferences.ModulePreferences.SaveAsIntraOral
                     ? AcquisitionLocation.IntraOral
                     : AcquisitionLocation.ExtraOral;

@@ -293,7 +293,7 @@ namespace CariVu.ViewModel
 			// The argument is the current repeat state from the view, so the stored state becomes
 			// its inverse.
 			IsRepeat = !obj;
-			var repeatCommand = IsRepeat ? VideoControlAction.LoopOn : VideoControlAction.LoopOff;
+			var repeatCommand = IsRepeat ? VideoControlAction.RepeatOn : VideoControlAction.RepeatOff;
 			_applicationSessionService.SendVideoCommand(repeatCommand, () => { IsPlaying = false; });
 		}
 

@@ -135,7 +135,7 @@ namespace CariVu.ViewModel
         private void VideoSourceServiceStatusChanged(object sender, CameraStatusEventArgs e)
         {
             // Only the preview status counts as streaming; every other status clears the flag.
-            IsStreaming = e.Status == CameraPlayPauseStatus.preview;
+            IsStreaming = e.Status == CameraPlayPauseStatus.Play;
         }
 
         private void FullScreen(bool on)

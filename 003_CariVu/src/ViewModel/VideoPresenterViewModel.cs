@@ -124,8 +124,8 @@ namespace CariVu.ViewModel
             // A capture device whose name contains the CariVu device name yields a 3D still,
             // anything else a plain still.
             var mediaType = Video.CaptureDeviceName.Contains(Properties.Resources.CarivuDeviceName)
-                ? SydaviaMediaType.Still3D
-                : SydaviaMediaType.Still;
+                ? SydaviaMediaType.CariVu
+                : SydaviaMediaType.Photo;
             var location = Video.AcquisitionLocation;
             var media = _mediaStorageService.StageStillImage(patient.ExternalId, SelectedFrame.OriginalFrame, SelectedFrame.Context, SelectedFrame.PostProcessors, mediaType, location);
             _applicationService.AcquiredMedia = new AcquiredMedia(media, false);
