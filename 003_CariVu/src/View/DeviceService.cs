@@ -10,29 +10,17 @@ using GalaSoft.MvvmLight;
 using GalaSoft.MvvmLight.CommandWpf;
 using Ninject;
 
-using CariVu.Localization;
-using CariVu.Device;
 using CariVu.ViewModel;
 using CariVu.Properties;
-using CariVu.Utility;
-using CariVu.Interfaces;
 using CariVu.Extensions;
 
-using Dental.Acquisition.Settings;
 using Dental.Acquisition;
-using Dental.Acquisition.CSharp;
-using Dental.Acquisition.Avi;
-using Dental.ImageQuality;
-using DIQ = Dental.ImageQuality;
 
-using CariVu.Mvvm;
-using MessageBox = CariVu.Mvvm.MessageBox;
 
 using Brushes = System.Windows.Media.Brushes;
 
 using Point = System.Windows.Point;
 
-using Tracer = CariVu.Diagnostics.Tracer;
 
 namespace CariVu.View {
   /// <summary>

@@ -2,7 +2,6 @@ using System.Windows.Controls;
 
 using CariVu.Properties;
 using CariVu.ViewModel;
-using CariVu.Utility;
 
 namespace CariVu.View
 {

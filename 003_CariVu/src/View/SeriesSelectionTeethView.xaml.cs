@@ -2,9 +2,7 @@ using System;
 using System.Windows;
 using System.Windows.Controls;
 
-using CariVu.Utility;
 using CariVu.ViewModel;
-using CariVu.Interfaces;
 
 namespace CariVu.View {
   public partial class SeriesSelectionTeethView : UserControl {

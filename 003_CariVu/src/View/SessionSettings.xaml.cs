@@ -1,8 +1,6 @@
 using System.Windows.Controls;
 using System.Windows;
 
-using CariVu.Shortcut;
-using CariVu.Utility;
 using CariVu.ViewModel;
 
 namespace CariVu.View {
