@@ -18,7 +18,7 @@ namespace Dental.Acquisition.Camera.CariVu
         public CariVuVideoSource(string deviceName, string deviceAddress, IDevicePreferences devicePreferences)
         {
             LicenseComponentName = devicePreferences.CariVuDeviceLicense;
-            DeviceName = "JalroTra DIAGNOcam";
+            DeviceName = deviceName;
             DeviceAddress = deviceAddress;
             DevicePreferences = devicePreferences;
             // This subscription is never removed here, so the instance stays reachable from
@@ -47,7 +47,7 @@ namespace Dental.Acquisition.Camera.CariVu
 
         public override bool FirstPartyDevice => true;
 
-        public override DeviceTypes DeviceType => DeviceTypes.JalroTraDiagnocam;
+        public override DeviceTypes DeviceType => DeviceTypes.Transillumination;
 
         /// <summary>
         /// Resume calls Initialize, which returns early when the device is still initialized, so it
@@ -129,7 +129,7 @@ namespace Dental.Acquisition.Camera.CariVu
 
             // A power-on and a play status are reported by hand once the base capture is started,
             // so listeners see the same state as after a real button press.
-            OnPowerEvent(this, new CameraPowerEventArgs(CameraPowerStatus.PowerOn));
+            OnPowerEvent(this, new CameraPowerEventArgs(CameraPowerStatus.On));
             OnStatusEvent(this, new CameraStatusEventArgs(CameraPlayPauseStatus.Play));
         }
 
@@ -199,13 +199,13 @@ namespace Dental.Acquisition.Camera.CariVu
         {
             if (!NavigationControlsEnabled)
             {
-                if (e.Action == CameraAction.NextTooth || e.Action == CameraAction.PreviousTooth)
+                if (e.Action == CameraAction.Next || e.Action == CameraAction.Prev)
                     return;
             }
 
             if (!AcquireControlsEnabled)
             {
-                if (e.Action == CameraAction.Acquire || e.Action == CameraAction.PlayPauseVideo)
+                if (e.Action == CameraAction.Acquire || e.Action == CameraAction.PreviewPauseContinue)
                     return;
             }
 
@@ -214,7 +214,7 @@ namespace Dental.Acquisition.Camera.CariVu
                 return;
             }
 
-            if (SingleClickAcquire && !IsPreviewPaused && e.Action == CameraAction.PlayPauseVideo)
+            if (SingleClickAcquire && !IsPreviewPaused && e.Action == CameraAction.PreviewPauseContinue)
             {
                 base.OnActionEvent(sender, new ButtonActionEventArgs(CameraAction.Acquire));
                 return;

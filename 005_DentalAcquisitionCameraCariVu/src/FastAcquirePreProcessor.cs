@@ -4,8 +4,8 @@ using CariVu.Algorithm.Core;
 namespace Dental.Acquisition.Camera.CariVu
 {
     /// <summary>
-    /// The processor does nothing unless the context asks for fast acquire. Result keeps the last
-    /// bitmap produced, because nothing here clears it.
+    /// The processor does nothing unless the context asks for fast acquire, and then its Result is
+    /// cleared.
     /// </summary>
     public class FastAcquirePreProcessor : IFramePreProcessor
     {
@@ -20,6 +20,7 @@ namespace Dental.Acquisition.Camera.CariVu
         {
             if (!context.FastAcquire)
             {
+                Result = null;
                 return;
             }
 

@@ -133,7 +133,7 @@ namespace Dental.Acquisition.Camera.CariVu
                     }
                     else
                     {
-                        MakeBuccalBottomAndMesialLeft();
+                        MakeBuccalTopAndMesialLeft();
                     }
 
                     OrientationResult.FlipY = true;

@@ -32,9 +32,9 @@ namespace Dental.Acquisition.Camera.CariVu
         {
             switch (context.OrientationModeMode)
             {
-                case OrientationMode.IOR:
+                case OrientationMode.Ior:
                     return new FrameProcessorIor(context.FlippedView, context.ApplyFlipX, context.ApplyFlipY, context.CurrentFdiToothNo);
-                case OrientationMode.IOP:
+                case OrientationMode.Iop:
                     return new FrameProcessorIop(context.FlippedView, context.ApplyFlipX, context.ApplyFlipY, context.CurrentFdiToothNo);
                 default:
                     return new FrameProcessorManual(context.FlippedView, context.ApplyFlipX, context.ApplyFlipY, context.CurrentFdiToothNo);
