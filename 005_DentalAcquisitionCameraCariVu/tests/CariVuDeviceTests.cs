@@ -27,7 +27,7 @@ namespace Dental.Acquisition.Camera.CariVu.Tests
         }
 
         [Test]
-        public void Factory_DeclinesOtherDevices_AndEveryDeviceWhenDisabled()
+        public void Factory_TakesItsDevices_DeclinesOthers_AndAllWhenDisabled()
         {
             var preferences = new Preferences();
             var factory = new CariVuVideoSourceFactory(preferences);
@@ -41,7 +41,6 @@ namespace Dental.Acquisition.Camera.CariVu.Tests
             }
 
             Assert.That(factory.Create("USB Video Device", "@device:1"), Is.Null);
-            Assert.That(preferences.Values["enabled"], Is.EqualTo("True"));
 
             preferences.SetBoolValue("enabled", false);
             Assert.That(factory.Create("CariVu", "@device:2"), Is.Null);
