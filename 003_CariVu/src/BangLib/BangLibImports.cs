@@ -323,6 +323,25 @@ namespace CariVu.BangLib
     }
 
     /// <summary>
+    /// The 40-byte Win32 BITMAPINFOHEADER, fields in native order.
+    /// </summary>
+    [StructLayout(LayoutKind.Sequential)]
+    public struct BITMAPINFOHEADER
+    {
+        public uint biSize;
+        public int biWidth;
+        public int biHeight;
+        public ushort biPlanes;
+        public ushort biBitCount;
+        public uint biCompression;
+        public uint biSizeImage;
+        public int biXPelsPerMeter;
+        public int biYPelsPerMeter;
+        public uint biClrUsed;
+        public uint biClrImportant;
+    }
+
+    /// <summary>
     /// Field order blue, green, red, reserved follows the Win32 RGBQUAD byte layout.
     /// </summary>
     [StructLayout(LayoutKind.Sequential)]

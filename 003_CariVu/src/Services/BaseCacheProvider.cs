@@ -94,7 +94,7 @@ namespace CariVu.Services
 
         /// <summary>
         /// Marks the item rather than deleting it, so Restore can undo this until commit; marked
-        /// items are skipped when committing.
+        /// items are skipped when committing and left out of the saved session.
         /// </summary>
         public void Remove(string patientId, string localPath)
         {
@@ -105,6 +105,7 @@ namespace CariVu.Services
 
             var mediaToMark = item.SessionMedia.FirstOrDefault(o => o.LocalPath.Equals(localPath));
             mediaToMark?.MarkForDeletion();
+            item.Save();
 
             var updatedItem = new Lazy<SessionCache>(() => item);
             // The comparison value is null, so this replace only succeeds if the stored value is
@@ -124,6 +125,7 @@ namespace CariVu.Services
 
             var mediaToRestore = item.SessionMedia.FirstOrDefault(o => o.LocalPath.Equals(localPath));
             mediaToRestore?.Restore();
+            item.Save();
 
             var updatedItem = new Lazy<SessionCache>(() => item);
             _patientCache.TryUpdate(patientId, updatedItem, null);

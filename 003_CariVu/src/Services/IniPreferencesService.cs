@@ -18,13 +18,15 @@ namespace CariVu.Services
 	internal class IniPreferencesService : IPreferencesService
 	{
 		private readonly IBangLibProvider _bangLib;
+		private readonly ILicenseProvider _licenseProvider;
 		private readonly IStoragePathProvider _pathProvider;
 
 		private readonly IniSettings _settings;
 
-		public IniPreferencesService(IStoragePathProvider pathProvider, IBangLibProvider bangLib, IModulePreferences modulePreferences)
+		public IniPreferencesService(IStoragePathProvider pathProvider, IBangLibProvider bangLib, IModulePreferences modulePreferences, ILicenseProvider licenseProvider)
 		{
 			_pathProvider = pathProvider;
+			_licenseProvider = licenseProvider;
 			BangLibPreferences = bangLib.BangLibPreferences;
 			_bangLib = bangLib;
 			// Reads the new settings file when it exists; otherwise falls back to the legacy file
@@ -65,12 +67,12 @@ namespace CariVu.Services
 				WriteValue("DeviceNames", nameof(CariVu));
 				WriteValue("AutoOrientationMode", ModulePreferences.OrientationMode);
 				WriteValue("usetoothmap", ModulePreferences.DisplayToothMap);
-				WriteValue("usecompare", ModulePreferences.UseCompareMode);
+				WriteProtectedValue(ApplicationFeature.ComparisonMode, "usecompare", ModulePreferences.UseCompareMode);
 				WriteValue("ShowGuidance", ModulePreferences.ShowGuidance);
 				WriteValue("GuidanceSensitivity", ModulePreferences.GuidanceSensitivity);
 				WriteValue("ShowGuidanceSensitivity", ModulePreferences.ShowGuidanceSensitivity);
 				WriteValue("NumberToothMap", ModulePreferences.ToothMapNumbered);
-				WriteValue("PromptOnVideoExport", ModulePreferences.SaveVideoOnExit);
+				WriteProtectedValue(ApplicationFeature.VideoAcquisition, "PromptOnVideoExport", ModulePreferences.SaveVideoOnExit);
 				WriteValue("LastDeviceUsed", ModulePreferences.LastDeviceUsed);
 				WriteValue("VideoCompressionQuality", ModulePreferences.VideoCompressionQuality);
 				WriteValue("HideLicenseScreens", ModulePreferences.HideLicenseScreens);
@@ -200,7 +202,7 @@ namespace CariVu.Services
 				return;
 
 			PedalSettings.ComSignalType = GetEnumValue("pedalsignal", ComSignalType.CTSandDSR);
-			// GetValue lowercases everything, so the pedal name is raised back to upper case.
+			// Pedal names are kept in upper case.
 			PedalSettings.SelectedPedal = GetValue("pedal", PedalSettings.SelectedPedal).ToUpper();
 			PedalSettings.SelectedPedalType = GetEnumValue("pedaltype", PedalSettings.SelectedPedalType);
 		}
@@ -231,8 +233,8 @@ namespace CariVu.Services
 		private bool GetBoolValue(string key, string defaultValue)
 		{
 			var value = GetValue(key, defaultValue);
-			// Values arrive lowercased, so "True" and "YES" also count; anything else is false.
-			return value.Equals("true") || value.Equals("yes");
+			// "True" and "YES" also count; anything else is false.
+			return value.Equals("true", StringComparison.OrdinalIgnoreCase) || value.Equals("yes", StringComparison.OrdinalIgnoreCase);
 		}
 
 		private int GetIntValue(string key, int defaultValue)
@@ -251,14 +253,23 @@ namespace CariVu.Services
 
 		private string GetValue(string key, string defaultValue)
 		{
-			// Every value is lowercased, including free text such as LastDeviceUsed.
-			return _settings.GetSetting(nameof(Properties.Settings.Default.Software), key, defaultValue).ToLower();
+			return _settings.GetSetting(nameof(Properties.Settings.Default.Software), key, defaultValue);
 		}
 
 		private void WriteValue<T>(string key, T value)
 		{
 			// A null value is passed on as a null setting, not the text "null".
 			_settings.WriteSetting(nameof(Properties.Settings.Default.Software), key, value != null ? value.ToString() : null);
+		}
+
+		/// <summary>
+		/// Without the licence the getter gives a fallback, not the user's value, so the stored
+		/// value is kept.
+		/// </summary>
+		private void WriteProtectedValue<T>(ApplicationFeature feature, string key, T value)
+		{
+			if (_licenseProvider.SupportsFeature(feature))
+				WriteValue(key, value);
 		}
 
 		private static void PopulateTeeth(string toothString, BaseSeries series)

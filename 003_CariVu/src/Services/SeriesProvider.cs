@@ -132,8 +132,8 @@ namespace CariVu.Services
         }
 
         /// <summary>
-        /// Orders by usage descending, looked up by lowercased name; ties and missing entries count
-        /// as 0, and ties always return 1, so equal usage gives no fixed order.
+        /// Orders by usage descending, looked up by lowercased name; missing entries count as 0,
+        /// and equal usage compares equal.
         /// </summary>
         private int Compare(IAcquisitionSeries x, IAcquisitionSeries y)
         {
@@ -143,7 +143,7 @@ namespace CariVu.Services
             var xUsage = _preferencesService.ModulePreferences.SeriesUsage.ContainsKey(xName) ? _preferencesService.ModulePreferences.SeriesUsage[xName] : 0;
             var yUsage = _preferencesService.ModulePreferences.SeriesUsage.ContainsKey(yName) ? _preferencesService.ModulePreferences.SeriesUsage[yName] : 0;
 
-            return xUsage <= yUsage ? 1 : -1;
+            return yUsage.CompareTo(xUsage);
         }
 
         private void AddSeries(IAcquisitionSeries series)
