@@ -165,7 +165,6 @@ namespace VixWinLogBook
                     }
                     catch (Exception ex)
                     {
-                        MessageBox.Show("IM HERE 2");
                         throw ex;
                     }
                 }
@@ -365,12 +364,9 @@ namespace VixWinLogBook
                     DataLoaded();
                 }
             }
-            catch (DllNotFoundException notFoundEx)
+            catch (DllNotFoundException)
             {
                 ex = LoadRes("Warning.Vic32DllNotFound", "Can't read VixWin image headers\n(vic32.dll is missing)");
-                // The finally block still runs before the rethrow leaves the thread, so Error
-                // receives the localized message.
-                throw notFoundEx;
             }
             catch (Exception e)
             {

@@ -574,7 +574,7 @@ namespace VixWinLogBook
                                 Img.ImageType.ToString()) +
                                 (Img.ExposureVoltage != 0 ? Img.ExposureVoltage + " kV" : "") +
                                 (Img.ExposureCurrent != 0 ? ", " + Img.ExposureCurrent + " mA" : "") +
-                                (Img.ExposureTime != 0 ? ", " + Img.ExposureTime + " s" : "") +
+                                (Img.ExposureTime != 0 ? ", " + Img.ExposureTime + " ms" : "") +
                                 (Img.ExposureDose != 0 ? ", " + Img.ExposureDose + " mGy" : ""),
                             e, Doprint);
                     }
@@ -623,7 +623,7 @@ namespace VixWinLogBook
                                 PatientName) +
                                 (Img.ExposureVoltage != 0 ? Img.ExposureVoltage + " kV" : "") +
                                 (Img.ExposureCurrent != 0 ? ", " + Img.ExposureCurrent + " mA" : "") +
-                                (Img.ExposureTime != 0 ? ", " + Img.ExposureTime + " s" : "") +
+                                (Img.ExposureTime != 0 ? ", " + Img.ExposureTime + " ms" : "") +
                                 (Img.ExposureDose != 0 ? ", " + Img.ExposureDose + " mGy" : ""),
                             e, Doprint);
                     }

@@ -904,10 +904,10 @@ namespace VixWinLogBook
 				}
 
 	            // The escaped slashes force a literal "/" whatever the current culture is, because
-	            // the culture is switched in Main. For example, 7 March 2024 gives "#3/7/24
+	            // the culture is switched in Main. For example, 7 March 2024 gives "#3/7/2024
 	            // 00:00:00#". The upper bound ends at 23:59:59 so the whole last day is included.
-	            string dtLowerX = periodLower.Value.ToString("M\\/d\\/yy") + " 00:00:00";
-	            string dtUpperX = periodUpper.Value.ToString("M\\/d\\/yy") + " 23:59:59";
+	            string dtLowerX = periodLower.Value.ToString("M\\/d\\/yyyy") + " 00:00:00";
+	            string dtUpperX = periodUpper.Value.ToString("M\\/d\\/yyyy") + " 23:59:59";
 	            filterCreationDate = string.Format("CreationDate>=#{0}# AND CreationDate<=#{1}#", dtLowerX, dtUpperX);
 
 				filterChanging = false;
@@ -1117,8 +1117,8 @@ namespace VixWinLogBook
 			// check range 
 			if ((periodLower.Value > Bl.MinCreationDate) || (periodUpper.Value < Bl.MaxCreationDate)) {
 				// Filter on daterange
-				string dtLower = periodLower.Value.ToString("M\\/d\\/yy") + " 00:00:00";
-				string dtUpper = periodUpper.Value.ToString("M\\/d\\/yy") + " 23:59:59";
+				string dtLower = periodLower.Value.ToString("M\\/d\\/yyyy") + " 00:00:00";
+				string dtUpper = periodUpper.Value.ToString("M\\/d\\/yyyy") + " 23:59:59";
 				filterCreationDate = string.Format("CreationDate>=#{0}# AND CreationDate<=#{1}#", dtLower, dtUpper);
 			} else {
 				// No date filtering necessary
@@ -1426,11 +1426,9 @@ namespace VixWinLogBook
 				InitPeriodDates();
 
 				// Creation date
-	            string dtLower = periodLower.Value.ToString("M\\/d\\/yy") + " 00:00:00";
-	            string dtUpper = periodUpper.Value.ToString("M\\/d\\/yy") + " 23:59:59";
+	            string dtLower = periodLower.Value.ToString("M\\/d\\/yyyy") + " 00:00:00";
+	            string dtUpper = periodUpper.Value.ToString("M\\/d\\/yyyy") + " 23:59:59";
 	            filterCreationDate = string.Format("CreationDate>=#{0}# AND CreationDate<=#{1}#", dtLower, dtUpper);
-
-				FilterChange();
 
 				// Pregnancy state
 				chkFilterPregnant.CheckState = CheckState.Indeterminate;
@@ -1442,6 +1440,7 @@ namespace VixWinLogBook
 
 				grpFilter.ResumeLayout();
 				filterChanging = false;
+				FilterChange();
 			} catch (Exception exc) {
 				System.Windows.Forms.MessageBox.Show(exc.ToString(), "Logbook");
 			}

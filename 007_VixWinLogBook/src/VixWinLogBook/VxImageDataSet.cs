@@ -218,7 +218,7 @@ namespace VixWinLogBook
             {
               image = new VxImage(fileName);
             }
-            catch (Exception)
+            catch (Exception e) when (!(e is DllNotFoundException))
             {
               image = null;
             }
@@ -238,7 +238,7 @@ namespace VixWinLogBook
             {
               image = new VxImage(fileName);
             }
-            catch (Exception)
+            catch (Exception e) when (!(e is DllNotFoundException))
             {
               image = null;
             }
