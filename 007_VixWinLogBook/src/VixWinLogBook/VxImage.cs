@@ -123,11 +123,11 @@ namespace VixWinLogBook
                 // nonzero, and the file is invalid only when both return nonzero.
                 if (ReadTIFHeader(ImageFileName) != 0 && ReadJPGHeader(ImageFileName) != 0)
                     throw new InvalidImageException();
-                PatientID = System.IO.Path.GetFileNameWithoutExtension(ImageFileName);
+                string patID = System.IO.Path.GetFileNameWithoutExtension(ImageFileName);
                 // The image number sits in the last two characters of the base name, so dropping
-                // them leaves the patient ID; for "12345678AB" the ID is "123456" and the number
+                // them leaves the patient ID; for "123456AB" the ID is "123456" and the number
                 // comes from "AB".
-                PatientID = PatientID.Substring(0, PatientID.Length - 2);
+                PatientID = patID.Substring(0, patID.Length - 2);
                 // ReadStringTag truncates to the same limit the setter enforces, so a longer
                 // header value cannot make the setter throw here.
                 PatientLastName = ReadStringTag("PATLASTNAME", 31);
@@ -317,7 +317,10 @@ namespace VixWinLogBook
             }
             set
             {
-                m_patID = value;
+                if (value.Length <= 6)
+                    m_patID = value;
+                else
+                    throw new InvalidImageException(@"Patient ID cannot be larger than 6 characters.");
             }
         }
 

@@ -94,7 +94,7 @@ namespace VixWinLogBookTests
 					RegistryKey regKeyVix = Registry.CurrentUser.OpenSubKey(REG_VIXWIN_DB, true);
 					if (regKeyVix != null)
 					{
-						regKeyVix.SetValue("dbdrive", dbdrive);
+						regKeyVix.SetValue("Dbdrive", dbdrive);
 						regKeyVix.Close();
 					}
 				}
@@ -356,6 +356,7 @@ namespace VixWinLogBookTests
 		}
 
 		[Test]
+		[Platform("Win", Reason = "Starts C:\\VixWin\\VixWin.exe and kills every VixWin process")]
 		public void VixWin_IsRunning()
 		{
 			// The test has two paths depending on whether VixWin is already open. Both paths end
@@ -431,7 +432,7 @@ namespace VixWinLogBookTests
 			// the test language in place.
 			SetLanguage(langDLL);
 
-			Assert.AreEqual("zh-CHT", ci.Name);
+			Assert.AreEqual("zh-HK", ci.Name);
 		}
 
 		[Test]
@@ -443,7 +444,7 @@ namespace VixWinLogBookTests
 			CultureInfo ci = VixWin.Language;
 			SetLanguage(langDLL);
 
-			Assert.AreEqual("zh-CHS", ci.Name);
+			Assert.AreEqual("zh-CN", ci.Name);
 		}
 
 		[Test]

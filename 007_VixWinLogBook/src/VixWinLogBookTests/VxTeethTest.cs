@@ -1,0 +1,67 @@
+using Microsoft.Win32;
+using VixWinLogBook;
+
+namespace VixWinLogBookTests
+{
+    /// <summary>
+    /// One VxTeeth case of the VxTeeth fixtures: a name for the failure message, the tooth id and
+    /// chart it starts from, and the label expected back.
+    /// </summary>
+    public class VxTeethTest
+    {
+        private const string REGISTRY_PREFERENCES = @"Software\Caldavo\VixWin32\Preferences";
+        private VxTeeth teeth;
+        private string name;
+        private string expected;
+
+        public VxTeethTest(string name, int toothId, bool childTeeth, string expected)
+        {
+            this.name = name;
+            this.expected = expected;
+            this.teeth = new VxTeeth(toothId, childTeeth);
+        }
+
+        public string Name
+        {
+            get { return name; }
+        }
+
+        public string Expected
+        {
+            get { return expected; }
+        }
+
+        /// <summary>
+        /// The label VxTeeth shows now.
+        /// </summary>
+        public string Result
+        {
+            get { return teeth.Teeth; }
+        }
+
+        /// <summary>
+        /// Enters a label, as the user would.
+        /// </summary>
+        public string Teeth
+        {
+            set { teeth.Teeth = value; }
+        }
+
+        /// <summary>
+        /// VixWin's ToothNumbering preference (1 = US numbering), which VxTeeth reads.
+        /// </summary>
+        public static bool DisplayUSToothNumbering
+        {
+            get
+            {
+                return VixWin.DisplayUSToothNumbering;
+            }
+            set
+            {
+                RegistryKey keyPreferences = Registry.CurrentUser.CreateSubKey(REGISTRY_PREFERENCES);
+                keyPreferences.SetValue("ToothNumbering", value ? 1 : 0);
+                keyPreferences.Close();
+            }
+        }
+    }
+}
