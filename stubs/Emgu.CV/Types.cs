@@ -207,8 +207,6 @@ namespace Emgu.CV.Structure
 
     public struct Bgr : IColor
     {
-        public Bgr(double blue, double green, double red) { Blue = blue; Green = green; Red = red; }
-
         public double Blue { get; set; }
 
         public double Green { get; set; }
