@@ -57,6 +57,17 @@ namespace CariVu.View
             ViewModelLocator.Main?.RequestPatientChange(args);
         }
         
+        private void PatientChangeYes_OnClick(object sender, RoutedEventArgs e)
+        {
+            // The patient listener holds the callback that lets the waiting patient change go on.
+            ((sender as FrameworkElement)?.DataContext as PatientListenerViewModel)?.PatientCanChangeCallback?.Invoke();
+        }
+
+        private void PatientChangeCancel_OnClick(object sender, RoutedEventArgs e)
+        {
+            ((sender as FrameworkElement)?.DataContext as PatientListenerViewModel)?.CancelPatientChangeCallback?.Invoke();
+        }
+
         private void MainWindowClosing(object sender, CancelEventArgs e)
         {
             // Saved on each Closing, even if a later handler cancels the close.
