@@ -90,8 +90,8 @@ namespace CariVu.Services
 
 				foreach (var deserializedSeries in ModulePreferences.CustomSeries)
 				{
-					// Each series becomes one value, e.g. "Description:Front,PrimaryDefinition:A-E
-					// ,AdultDefinition:1-8 ". A description holding ',' or ':' would not read back
+					// Each series becomes one value, e.g. "Description:Front,PrimaryDefinition:55-51
+					// ,AdultDefinition:18-11 ". A description holding ',' or ':' would not read back
 					// intact.
 					var customString = string.Format("Description:{0},", deserializedSeries.Description);
 					customString += string.Format("PrimaryDefinition:{0},", deserializedSeries.PrimaryTeeth.Aggregate("", (current, range) => current + range + " "));
