@@ -23,6 +23,7 @@ namespace CariVu.Modules
 			Bind<IPreferencesService>().To<DesignPreferencesService>().InSingletonScope();
 			Bind<IModulePreferences>().To<ModulePreferences>().InSingletonScope();
 			Bind<IPatientBridgeProvider>().To<DesignPatientBridgeProvider>().InSingletonScope();
+			Bind<IBangLibProvider>().To<BangLibProvider>().InSingletonScope();
 			Bind<ISeriesProvider>().To<DesignSeriesProvider>().InSingletonScope();
 			Bind<IDialogMessageService>().To<DesignDialogMessageService>().InSingletonScope();
 			Bind<IVideoSourceService>().To<DesignVideoSourceService>().InSingletonScope();

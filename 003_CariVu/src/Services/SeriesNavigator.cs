@@ -120,7 +120,7 @@ namespace CariVu.Services
 
         public void Advance()
         {
-            // This wraps past the end to 0. If every index is in SkipList, the loop never ends.
+            // This wraps past the end to 0. If every index is in SkipList, it stops at the next one.
             do
             {
                 _currentRange++;
@@ -128,7 +128,7 @@ namespace CariVu.Services
                 {
                     _currentRange = 0;
                 }
-            } while (SkipList.Contains(_currentRange));
+            } while (SkipList.Contains(_currentRange) && SkipList.Count < Teeth.Count);
             OnPropertyChanged("CurrentToothRange");
         }
 

@@ -25,6 +25,7 @@ namespace CariVu.ViewModel
         private readonly IVideoSourceService _videoSourceService;
         private bool _capturingVideo;
         private NewFrameEventArgs _currentFrame;
+        private bool _presentMediaAfterAcquisition = true;
 
         public DirectShowPlayerViewModel(IVideoSourceService videoSourceService, IPreferencesService preferences, IPedalService pedalService, 
             IMediaStorageService mediaStorageService, IToothSelectionService toothSelectionService, IPatientService patientService, 
@@ -121,6 +122,7 @@ namespace CariVu.ViewModel
                     }
                     else
                     {
+                        _presentMediaAfterAcquisition = message.PresentMediaAfterAcquisition;
                         _videoSourceService.ActiveVideoSource?.TriggerSnapshot();
                     }
 
@@ -165,7 +167,8 @@ namespace CariVu.ViewModel
             else
             {
                 // we need to wait for the dispatcher to complete the add image to do so. 
-                _dispatcher.Invoke(() => AddStillMedia(e));
+                _dispatcher.Invoke(() => AddStillMedia(e, _presentMediaAfterAcquisition));
+                _presentMediaAfterAcquisition = true;
             
                 // pause the video feed after launching the grab
                 _videoSourceService.Pause();
@@ -192,9 +195,11 @@ namespace CariVu.ViewModel
                     _applicationSessionService.AcquireVideo(video =>
                     {
                         // The callback may come from another thread. The flag is cleared before
-                        // publishing, so the next trigger starts a fresh recording.
+                        // publishing, so the next trigger starts a fresh recording. No video means
+                        // the recording was never started, and nothing is published.
                         _capturingVideo = false;
-                        _dispatcher.Invoke(() => _applicationSessionService.AcquiredMedia = new AcquiredMedia(video));
+                        if (video != null)
+                            _dispatcher.Invoke(() => _applicationSessionService.AcquiredMedia = new AcquiredMedia(video));
                     });
                 }
             }

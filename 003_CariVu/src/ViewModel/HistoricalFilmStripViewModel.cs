@@ -33,6 +33,7 @@ namespace CariVu.ViewModel
         private PatientDetails _patient;
         private bool _showAllImages = true;
         private bool _showCariVu = true;
+        private bool _showEOPhoto = true;
         private bool _showPhoto = true;
         private bool _showXRay = true;
 
@@ -95,6 +96,7 @@ namespace CariVu.ViewModel
             _showAllImages = _applicationSessionService.HistoryFilter.ShowAll;
             _showCariVu = _applicationSessionService.HistoryFilter.CarivuOn;
             _showPhoto = _applicationSessionService.HistoryFilter.PhotoOn;
+            _showEOPhoto = _applicationSessionService.HistoryFilter.EOPhotoOn;
             _showXRay = _applicationSessionService.HistoryFilter.XRayOn;
 
             FilterImages();
@@ -273,10 +275,11 @@ namespace CariVu.ViewModel
 
             foreach (var newFolder in ImageFolders)
             {
-                // A folder whose type is not CariVu, XRay or Photo is always hidden.
+                // A folder whose type is not CariVu, XRay or Photo is always hidden. A photo folder
+                // shows while one of its photos passes the intra- or extra-oral photo filter.
                 newFolder.FilterOn = (((newFolder.Type == SydaviaMediaType.CariVu) && _showCariVu)
                                        || ((newFolder.Type == SydaviaMediaType.XRay) && _showXRay)
-                                       || ((newFolder.Type == SydaviaMediaType.Photo) && _showPhoto));
+                                       || ((newFolder.Type == SydaviaMediaType.Photo) && newFolder.MediaList.Any(o => o.Media.AcquisitionLocation == AcquisitionLocation.ExtraOral ? _showEOPhoto : _showPhoto)));
             }
 
             // With ShowAll off, only the visible folders sharing the first visible folder's date

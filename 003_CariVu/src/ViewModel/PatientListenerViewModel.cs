@@ -214,6 +214,7 @@ namespace CariVu.ViewModel
 
         private void MediaStorageServiceOnCommitError(object sender, CacheCommitEventArgs args)
         {
+            args.Continue();
         }
 
         private void MediaStorageServiceOnMediaCommitting(object sender, CacheCommitEventArgs e)

@@ -22,6 +22,7 @@ namespace CariVu.ViewModel
         private readonly IMediaStorageService _mediaStorageService;
         private readonly INavigationService _navigationService;
         private readonly IPatientService _patientService;
+        private readonly IToothSelectionService _toothSelectionService;
         private ICommand _imageDropCommand;
         private ObservableCollection<MediaFolder> _imageFolders;
         private ICommand _pageLoadedCommand;
@@ -39,9 +40,11 @@ namespace CariVu.ViewModel
             IPreferencesService preferences,
             IMediaStorageService mediaStorageService,
             IPatientService patientService,
-            IApplicationSessionService applicationSessionService
+            IApplicationSessionService applicationSessionService,
+            IToothSelectionService toothSelectionService
         )
         {
+            _toothSelectionService = toothSelectionService;
             _navigationService = navigationService;
             _mediaStorageService = mediaStorageService;
             _patientService = patientService;
@@ -159,7 +162,7 @@ namespace CariVu.ViewModel
             // Tooth 0 means unassigned and stays "0". Other numbers are converted to the display
             // notation, and that text is also the key used to find the folder.
             var toothNumber = media.ToothNumber == 0 ? "0" : _toothNo.ToothToCountry(media.ToothNumber);
-            var stillMedia = new NewFilmStripMedia(media, null, _patientService, _applicationSessionService, toothNumber, false);
+            var stillMedia = new NewFilmStripMedia(media, _toothSelectionService, _patientService, _applicationSessionService, toothNumber, false);
             var bucket = ImageFolders.FirstOrDefault(o => toothNumber.Equals(o.FolderText));
 
             if (bucket == null)

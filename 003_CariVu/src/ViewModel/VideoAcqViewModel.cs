@@ -80,11 +80,13 @@ namespace CariVu.ViewModel
             lock (_syncObject)
             {
                 // Ignored when video mode is off, a recording is already running, or no patient is
-                // loaded, which is tested as equal to an empty PatientDetails.
+                // loaded, which is tested as equal to an empty PatientDetails. The caller is then
+                // called back with no media, so it stops waiting for this recording.
                 if (!_videoModeEnabled ||
                     _isCapturing ||
                     _patientService.CurrentPatient.Equals(new PatientDetails()) )
                 {
+                    action(null);
                     return;
                 }
                 var mediaType = _videoSourceService.ActiveVideoSource.DeviceType == DeviceTypes.Transillumination
