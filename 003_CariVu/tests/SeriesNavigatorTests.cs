@@ -1,0 +1,26 @@
+using CariVu.Model;
+using CariVu.Services;
+using NUnit.Framework;
+
+namespace CariVu.Tests
+{
+    [TestFixture]
+    public class SeriesNavigatorTests
+    {
+        [Test, Timeout(5000)]
+        public void SkippingEveryRangeStopsAdvancing()
+        {
+            var navigator = new SeriesNavigator(null);
+            navigator.Teeth.Add(new ToothRange(18));
+            navigator.Teeth.Add(new ToothRange(17));
+
+            // As the tooth map does when the user skips the current range and then the last one.
+            navigator.SkipList.Add(0);
+            navigator.Advance();
+            navigator.SkipList.Add(1);
+            navigator.Advance();
+
+            Assert.That(navigator.CurrentToothRange, Is.Not.Null);
+        }
+    }
+}
