@@ -4,8 +4,7 @@ using CariVu.Algorithm.Core;
 namespace Dental.Acquisition.Camera.CariVu
 {
     /// <summary>
-    /// The processor does nothing unless the context asks for fast acquire, and then its Result is
-    /// cleared.
+    /// Unless the context asks for fast acquire, the processor only clears its Result.
     /// </summary>
     public class FastAcquirePreProcessor : IFramePreProcessor
     {
