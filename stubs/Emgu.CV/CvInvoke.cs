@@ -352,7 +352,7 @@ namespace Emgu.CV
                     first = j;
                 }
                 if (bestCount > accumulatorThreshold)
-                    circles.Add(new CircleF(new PointF(cx, cy), (float)best));
+                    circles.Add(new CircleF(new PointF(cx, cy)));
             }
             return circles.ToArray();
         }

@@ -241,11 +241,9 @@ namespace Emgu.CV.Structure
 
     public struct CircleF
     {
-        public CircleF(PointF center, float radius) { Center = center; Radius = radius; }
+        public CircleF(PointF center) { Center = center; }
 
         public PointF Center { get; }
-
-        public float Radius { get; }
     }
 }
 
