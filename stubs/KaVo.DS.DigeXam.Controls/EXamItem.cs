@@ -97,7 +97,7 @@ namespace KaVo.DS.DigeXam.Controls.ListView
         }
     }
 
-    public class EXamColumnCollection : IEnumerable<EXamColumn>
+    public class EXamColumnCollection
     {
         private readonly EXamListView myOwner;
         private readonly List<EXamColumn> myColumns = new List<EXamColumn>();
@@ -117,9 +117,6 @@ namespace KaVo.DS.DigeXam.Controls.ListView
             myColumns.Add(column);
             myOwner.List.Columns.Add(column.Name, column.Text, 90);
         }
-
-        public IEnumerator<EXamColumn> GetEnumerator() => myColumns.GetEnumerator();
-        IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
     }
 
     public class EXamItemCollection : IEnumerable<EXamItem>
