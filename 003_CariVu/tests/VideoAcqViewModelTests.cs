@@ -27,6 +27,8 @@ namespace CariVu.Tests
 
             Assert.That(calledBack, Is.True);
             Assert.That(video, Is.Null);
+            // The Record button, still showing a recording, asks to finish it next.
+            Assert.DoesNotThrow(session.CompleteVideoAcquire);
         }
     }
 }

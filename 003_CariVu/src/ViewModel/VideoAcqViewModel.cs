@@ -69,9 +69,8 @@ namespace CariVu.ViewModel
 
         private void ApplicationSessionServiceOnCompleteVideoAcquireEvent(object sender, EventArgs eventArgs)
         {
-            // Assumes a recording has been started; before the first acquisition the recorder is
-            // null.
-            _timedVideoRecorder.StopRecording();
+            // Before the first recording there is no recorder to stop.
+            _timedVideoRecorder?.StopRecording();
         }
 
         private void ApplicationSessionServiceOnAcquireVideoEvent(object sender,
