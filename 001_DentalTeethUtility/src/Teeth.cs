@@ -182,13 +182,6 @@ namespace Dental.Teeth.Utility
                     return;
                 }
 
-                if (n < 5)
-                {
-                    z = (q*10);
-                    z += n;
-                    return;
-                }
-
                 // Primary quadrant 1..4 goes back to 5..8, e.g. (2, 5, 1) gives 65.
                 q += 4;
                 z = (q * 10);

@@ -23,6 +23,7 @@ namespace Dental.Teeth.Utility.Tests
             Assert.That(Split(21), Is.EqualTo(new[] { 21, 21 }));
             Assert.That(Split(136), Is.EqualTo(new[] { 26, 36 }));
             Assert.That(Split(11848), Is.EqualTo(new[] { 18, 48 }));
+            Assert.That(Split(152), Is.EqualTo(new[] { 52, 82 }));
         }
 
         [Test]
@@ -42,12 +43,13 @@ namespace Dental.Teeth.Utility.Tests
         [Test]
         public void MakeUpperAndLowerTooth_MoveAcrossTheJaw()
         {
-            int lowerPrimary = 75, upper = 16, upperLeft = 28, alreadyUpper = 18;
+            int lowerPrimary = 75, upperPrimary = 52, upper = 16, upperLeft = 28, alreadyUpper = 18;
             Teeth.MakeUpperTooth(ref lowerPrimary);
+            Teeth.MakeLowerTooth(ref upperPrimary);
             Teeth.MakeLowerTooth(ref upper);
             Teeth.MakeLowerTooth(ref upperLeft);
             Teeth.MakeUpperTooth(ref alreadyUpper);
-            Assert.That(new[] { lowerPrimary, upper, upperLeft, alreadyUpper }, Is.EqualTo(new[] { 65, 46, 38, 18 }));
+            Assert.That(new[] { lowerPrimary, upperPrimary, upper, upperLeft, alreadyUpper }, Is.EqualTo(new[] { 65, 82, 46, 38, 18 }));
         }
 
         [Test]

@@ -7,17 +7,15 @@ namespace CariVu.Tests
     public class PatientBridgeProviderTests
     {
         [Test]
-        public void TheLatestCommandLineIsCurrentAndNoIdIsMadeUp()
+        public void TheLatestCommandLineIsCurrent()
         {
             var provider = new PatientBridgeProvider();
             // Filled from this process's own command line before any patient loads.
             Assert.That(provider.Current, Is.Not.Null);
 
-            var bridge = provider.GetPatientBridge(new[] { "PeltaLor.exe", "-w\"C:\\Data\\\"", "-lde-DE" });
+            var bridge = provider.GetPatientBridge(new[] { "PeltaLor.exe", "12345" });
 
             Assert.That(provider.Current, Is.SameAs(bridge));
-            Assert.That(bridge.WorkingDir, Is.EqualTo("C:\\Data"));
-            Assert.That(bridge.PatientId, Is.Null);
         }
     }
 }

@@ -20,7 +20,8 @@ namespace CariVu.Tests
             navigator.SkipList.Add(1);
             navigator.Advance();
 
-            Assert.That(navigator.CurrentToothRange, Is.Not.Null);
+            // Every range is skipped, so it stops on the one after the last: the first.
+            Assert.That(navigator.CurrentToothRange, Is.SameAs(navigator.Teeth[0]));
         }
     }
 }

@@ -35,9 +35,10 @@ namespace Dental.Acquisition.Camera.CariVu.Tests
             {
                 Assert.That(factory.Create("DIAGNOcam", "@device:1"), Is.Not.Null);
             }
-            catch (TypeLoadException)
+            catch (TypeLoadException e)
             {
-                // Under Mono the source's type needs PresentationCore: reaching it shows the device was taken.
+                // Under Mono the source's type needs PresentationCore: failing to load it shows the device was taken.
+                Assert.That(e.TypeName, Does.EndWith(nameof(CariVuVideoSource)));
             }
 
             Assert.That(factory.Create("USB Video Device", "@device:1"), Is.Null);

@@ -34,7 +34,7 @@ namespace Accord.Video.DirectShow
 
     public class FilterInfoCollection : IEnumerable
     {
-        public const string DevicesVariable = "ACCORD_VIDEO_DEVICES";
+        private const string DevicesVariable = "ACCORD_VIDEO_DEVICES";
         private readonly List<FilterInfo> _filters = new List<FilterInfo>();
 
         public FilterInfoCollection(Guid category)

@@ -184,7 +184,7 @@ namespace Emgu.CV.Structure
 {
     public struct MCvScalar
     {
-        public double V0, V1, V2, V3;
+        internal double V0, V1, V2, V3;
 
         public MCvScalar(double v0, double v1 = 0, double v2 = 0, double v3 = 0)
         {

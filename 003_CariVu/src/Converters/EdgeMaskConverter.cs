@@ -6,7 +6,6 @@ using System.Windows.Media.Imaging;
 using CariVu.Algorithm.Core;
 using CariVu.Algorithm.Utility;
 using CariVu.Model.Media;
-using Dental.Acquisition.Camera;
 using Dental.Teeth.Utility;
 
 
@@ -32,7 +31,7 @@ namespace CariVu.Converters
                return null;
             }
 
-            var bitmapSource = ProcessImage(image.ToBitmapUsingPixelCopy(),
+            var bitmapSource = ProcessImage(Converter.BitmapSourceToBitmapUsingPixelCopy(image),
                 ToothType.Type(stillImage.ToothNumber));
 
             return bitmapSource;
