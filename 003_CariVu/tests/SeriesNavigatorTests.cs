@@ -1,4 +1,7 @@
+using CariVu.Design;
 using CariVu.Model;
+using CariVu.Model.Series;
+using CariVu.Properties;
 using CariVu.Services;
 using NUnit.Framework;
 
@@ -22,6 +25,17 @@ namespace CariVu.Tests
 
             // Every range is skipped, so it stops on the one after the last: the first.
             Assert.That(navigator.CurrentToothRange, Is.SameAs(navigator.Teeth[0]));
+        }
+
+        [Test, Timeout(5000)]
+        public void TheIOPSeriesIsOfferedBuiltIn()
+        {
+            var navigator = new SeriesNavigator(new SeriesProvider(new DesignPreferencesService()));
+
+            navigator.CurrentSeriesName = Resources.IOPFullMouthSeries_Name_IOP_Series;
+
+            Assert.That(navigator.CurrentSeries, Is.InstanceOf<IOPFullMouthSeries>());
+            Assert.That(navigator.Teeth, Has.Count.EqualTo(20));
         }
     }
 }

@@ -9,7 +9,7 @@ using System.Linq;
 namespace CariVu.Services
 {
     /// <summary>
-    /// Holds the two built-in series plus every custom series from preferences, rebuilt whenever
+    /// Holds the three built-in series plus every custom series from preferences, rebuilt whenever
     /// the custom collection changes; dispose it to drop that subscription.
     /// </summary>
     internal class SeriesProvider : ISeriesProvider, IDisposable
@@ -123,7 +123,7 @@ namespace CariVu.Services
         private void Initialize()
         {
             Series.Clear();
-            Series.AddRange(new List<IAcquisitionSeries> { new FullMouthSeries(), new CarivuFullMouthSeries() });
+            Series.AddRange(new List<IAcquisitionSeries> { new FullMouthSeries(), new CarivuFullMouthSeries(), new IOPFullMouthSeries() });
 
             foreach (var customSeries in _preferencesService.ModulePreferences.CustomSeries)
             {
