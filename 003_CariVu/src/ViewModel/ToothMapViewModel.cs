@@ -65,6 +65,7 @@ namespace CariVu.ViewModel
 
 			_toothMapService = new ToothMapKeyNavigationService();
 			_toothMapService.SequenceDetected += SequenceDetected;
+			_toothMapService.KeyPressed += ShortcutKeysTyped;
 			_toothSelectionService = toothSelectionService;
 			_toothSelectionService.ToothMapNavigationEvent += ToothSelectionServiceOnToothMapNavigationEvent;
 			_patientService = patientService;
@@ -382,6 +383,12 @@ namespace CariVu.ViewModel
 					SelectTooth(t.ToothNumber);
 			}
 			ClearShortcut();
+		}
+
+		private void ShortcutKeysTyped(object sender, string keys)
+		{
+			ToothShortcut = keys;
+			ToothShortcutActive = keys.Length > 0;
 		}
 
 		public override void Cleanup()
