@@ -251,7 +251,6 @@ namespace VixWinLogBook
             // m_btnPrintConfig
             // 
             resources.ApplyResources(this.m_btnPrintConfig, "m_btnPrintConfig");
-            this.m_btnPrintConfig.DialogResult = System.Windows.Forms.DialogResult.OK;
             this.m_btnPrintConfig.FocusBottomRightDistance = new System.Drawing.Point(11, 11);
             this.m_btnPrintConfig.FocusTopLeftDistance = new System.Drawing.Point(4, 4);
             this.m_btnPrintConfig.ImageDisabled = ((System.Drawing.Image)(resources.GetObject("m_btnPrintConfig.ImageDisabled")));
@@ -360,10 +359,6 @@ namespace VixWinLogBook
                 }
                 m_printPreview.Rows = printDocument.PrinterSettings.ToPage - printDocument.PrinterSettings.FromPage + 1;
             }
-
-            // Disable standard EXamButton ok dialog behaviour
-            // so allow the dialog to continue
-            this.DialogResult = DialogResult.None;
         }
 
 
@@ -379,6 +374,8 @@ namespace VixWinLogBook
                 // _currentPage to 0.
                 _startPage = printDocument.PrinterSettings.FromPage;
 
+                // Windows' default controller; Mono's preview leaves its preview controller here.
+                printDocument.PrintController = new PrintControllerWithStatusDialog(new StandardPrintController());
                 printDocument.Print();
             }
             catch (Exception ex)
