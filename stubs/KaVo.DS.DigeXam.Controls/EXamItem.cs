@@ -100,7 +100,6 @@ namespace KaVo.DS.DigeXam.Controls.ListView
     public class EXamColumnCollection
     {
         private readonly EXamListView myOwner;
-        private readonly List<EXamColumn> myColumns = new List<EXamColumn>();
 
         internal EXamColumnCollection(EXamListView owner)
         {
@@ -109,12 +108,11 @@ namespace KaVo.DS.DigeXam.Controls.ListView
 
         public int Count
         {
-            get { return myColumns.Count; }
+            get { return myOwner.List.Columns.Count; }
         }
 
         public void Add(EXamColumn column)
         {
-            myColumns.Add(column);
             myOwner.List.Columns.Add(column.Name, column.Text, 90);
         }
     }

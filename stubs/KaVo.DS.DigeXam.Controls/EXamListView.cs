@@ -11,8 +11,8 @@ using KaVo.DS.DigeXam.Controls.ListView;
 namespace KaVo.DS.DigeXam.Controls
 {
     /// <summary>
-    /// Columns and items are kept here in display order; the inner list only shows them. A header
-    /// click sorts by that column (again: reversed) when AutoSort is on.
+    /// Items are kept here in display order; the inner list only shows them. A header click sorts
+    /// by that column (again: reversed) when AutoSort is on.
     /// </summary>
     public class EXamListView : UserControl
     {
