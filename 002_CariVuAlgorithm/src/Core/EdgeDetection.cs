@@ -716,17 +716,17 @@ namespace CariVu.Algorithm.Core
             #region create margin using n=6
             var val = 0.0f;
 
-            var orgdata = inImage.Bytes;
+            var orgdata = inImage.Data;
 
             // Copies the first and last image rows into the top and bottom margins.
             for (var i = 0; i < width; i++)
             {
-                val = orgdata[i];
+                val = orgdata[0, i, 0];
                 for (var j = 0; j < 6; j++)
                 {
                     orig[j * wcolumns + i + 6] = val;
                 }
-                val = orgdata[i + width * (height - 1)];
+                val = orgdata[height - 1, i, 0];
                 for (var j = 0; j < 6; j++)
                 {
                     orig[(j + 6 + height) * wcolumns + i + 6] = val;
@@ -737,7 +737,7 @@ namespace CariVu.Algorithm.Core
             {
                 for (var j = 0; j < width; j++)
                 {
-                    orig[(i + 6) * wcolumns + j + 6] = orgdata[j + i * width];
+                    orig[(i + 6) * wcolumns + j + 6] = orgdata[i, j, 0];
                 }
             }
 
@@ -916,7 +916,14 @@ namespace CariVu.Algorithm.Core
 
             // convert result to Image 
             var resultImg = new Image<Gray, byte>(width, height);
-            resultImg.Bytes = res;
+            var resultData = resultImg.Data;
+            for (var i = 0; i < height; i++)
+            {
+                for (var j = 0; j < width; j++)
+                {
+                    resultData[i, j, 0] = res[j + i * width];
+                }
+            }
 
             // returns
             return resultImg;
