@@ -33,7 +33,7 @@ namespace CariVu.Tests
         private static bool PatientInfo(IntPtr xpat, StringBuilder dicomName, StringBuilder dateOfBirth, out XdbGender gender, StringBuilder ssn, StringBuilder providerId, StringBuilder referrerId)
         {
             dicomName.Append("Molar^Mia^M");
-            dateOfBirth.Append("15.03.1980");
+            dateOfBirth.Append("03.04.1980");
             gender = XdbGender.GENDER_FEMALE;
             providerId.Append("DR1");
             return true;
@@ -56,11 +56,20 @@ namespace CariVu.Tests
             Assert.That(patient, Is.InstanceOf<BangLibPatient>());
             Assert.That(((BangLibPatient) patient).Xpat, Is.EqualTo(Patient));
             Assert.That(patient.GetPatientFullName(), Is.EqualTo("Molar, Mia M"));
-            Assert.That(patient.DateOfBirth, Is.EqualTo("19800315"));
+            Assert.That(patient.DateOfBirth, Is.EqualTo("19800403"));
             Assert.That(patient.Gender, Is.EqualTo(Gender.Female));
             Assert.That(patient.DefaultProvider.ExternalID, Is.EqualTo("DR1"));
             Assert.That(patient.DefaultProvider.LastName, Is.EqualTo("Root"));
             Assert.That(patient.DefaultReferrer, Is.Null);
+        }
+
+        [Test, SetCulture("de-DE")]
+        public void ADottedBirthDateIsDayFirstInAnyCulture()
+        {
+            var patient = _provider.OpenPatient("7");
+            GC.SuppressFinalize(patient);
+
+            Assert.That(patient.DateOfBirth, Is.EqualTo("19800403"));
         }
     }
 }

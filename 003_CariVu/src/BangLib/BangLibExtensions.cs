@@ -30,7 +30,7 @@ namespace CariVu.BangLib
             return default;
         }
 
-        static DateTime StringToDate(string dateString, string[] formats)
+        static DateTime StringToDate(string dateString, string[] formats, IFormatProvider provider = null)
         {
             if (string.IsNullOrWhiteSpace(dateString))
             {
@@ -41,8 +41,9 @@ namespace CariVu.BangLib
 
             // The parse result is ignored on purpose: when no format matches, the out value is
             // left as DateTime.MinValue, so a failed parse and a blank input look the same to
-            // callers. A null provider means the current culture is used.
-            DateTime.TryParseExact(dateString, formats, null, DateTimeStyles.None, out date);
+            // callers. A null provider means the current culture is used; the invariant culture
+            // keeps the separators in the formats literal.
+            DateTime.TryParseExact(dateString, formats, provider, DateTimeStyles.None, out date);
             return date;
         }
 
@@ -51,9 +52,9 @@ namespace CariVu.BangLib
             return StringToDate(dateString, DateTimeFormats);
         }
 
-        public static DateTime DateFromString(string dateString)
+        public static DateTime DateFromString(string dateString, IFormatProvider provider = null)
         {
-            return StringToDate(dateString, DateFormats);
+            return StringToDate(dateString, DateFormats, provider);
         }
 
         public static string FormatDateStringAsShortDate(this string dateString)

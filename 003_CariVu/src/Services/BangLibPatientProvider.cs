@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Text;
 using CariVu.BangLib;
 using CariVu.BangLib.Model;
@@ -55,7 +56,7 @@ namespace CariVu.Services
             patient.FirstName = name.First;
             patient.MiddleName = name.Middle;
             // Any of the accepted date formats is kept as yyyyMMdd; an unreadable date as none.
-            var birthDate = BangLibExtensions.DateFromString(dateOfBirth.ToString());
+            var birthDate = BangLibExtensions.DateFromString(dateOfBirth.ToString(), CultureInfo.InvariantCulture);
             patient.DateOfBirth = birthDate == DateTime.MinValue ? null : birthDate.ToString("yyyyMMdd");
             patient.Gender = patient.Gender.FromXdb(gender);
             patient.SocialSecurityNumber = ssn.ToString();
