@@ -31,10 +31,13 @@ namespace CariVu.Converters
                return null;
             }
 
-            var bitmapSource = ProcessImage(Converter.BitmapSourceToBitmapUsingPixelCopy(image),
-                ToothType.Type(stillImage.ToothNumber));
+            using (var bitmap = Converter.BitmapSourceToBitmapUsingPixelCopy(image))
+            {
+                var bitmapSource = ProcessImage(bitmap,
+                    ToothType.Type(stillImage.ToothNumber));
 
-            return bitmapSource;
+                return bitmapSource;
+            }
         }
 
         public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
