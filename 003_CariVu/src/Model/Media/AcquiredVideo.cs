@@ -96,9 +96,9 @@ namespace CariVu.Model.Media
 
             if (_stopRecording)
             {
-                // After an early stop, FramesCount becomes one more than the frames written, e.g.
-                // 40 frames written gives FramesCount 41 and MaxIndex 40.
-                FramesCount = CurrentIndex + 1;
+                // After an early stop, FramesCount becomes the number of frames written, e.g.
+                // 40 frames written gives FramesCount 40 and MaxIndex 39.
+                FramesCount = CurrentIndex;
             }
 
             // Nulling the recorder after closing lets the finalizer and a later StartRecording
@@ -144,6 +144,7 @@ namespace CariVu.Model.Media
             _captureCompleted = recordingFinished;
             _unCompressedVideoRecorder?.Close();
             _reader?.Close();
+            _reader = null;
             CurrentIndex = 0;
             // Each recording gets its own temporary file name, so an earlier file is never
             // overwritten.
@@ -170,8 +171,9 @@ namespace CariVu.Model.Media
                 LocalPath = Path.Combine(basePath, $"{imageId}.avi");
                 newVideoRecorder.Open(LocalPath, _frameRate, _preferencesService.ModulePreferences.VideoCompressionQuality);
                 OpenReader();
+                _reader.Position = _reader.Start;
 
-                // Copies every frame from the current reader position to the end, running
+                // Copies every frame from the first frame to the end, running
                 // post-processors on each before compression.
                 while (_reader.Position - _reader.Start < _reader.Length)
                 {
