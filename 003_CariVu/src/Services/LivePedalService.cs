@@ -221,6 +221,10 @@ namespace CariVu.Services
 					_serialPort = null;
 				}
 			}
+			catch (UnauthorizedAccessException)
+			{
+				StopSerial();
+			}
 		}
 
 		private void ProcessSerial()
