@@ -117,6 +117,11 @@ namespace CariVu.UserControls
         protected void GenerateImage()
         {
             var iconUri = BuildIconStateString();
+            if (iconUri == null)
+            {
+                IconSource = null;
+                return;
+            }
             var icon = new BitmapImage();
             icon.BeginInit();
             icon.UriSource = iconUri;
