@@ -77,7 +77,7 @@ namespace CariVu.View {
         // The timer is stopped on its first tick, so the switch and fade-in happen once per click.
         _removeTimer.Tick += (s, e) => {
           map.IsPrimary = primary;
-          _removeTimer.Stop();
+          ((System.Windows.Threading.DispatcherTimer)s).Stop();
           story = new System.Windows.Media.Animation.Storyboard();
           animation = new System.Windows.Media.Animation.DoubleAnimation(
               0, 1, new Duration(TimeSpan.FromSeconds(.125)));
