@@ -63,11 +63,11 @@ namespace CariVu.ViewModel
 				: OrientationMode.Iop;
 
 			_playCommand = new RelayCommand(Toggle,
-				() => _patientLoaded && IsPowerOn &&
+				() => _patientLoaded && IsPowerOn && _videoSourceService.ActiveVideoSource != null &&
 				      (!_videoSourceService.ActiveVideoSource.SingleClickAcquire || !IsPlaying));
 			_toggleCommand = new RelayCommand(Toggle, () => _patientLoaded && IsPowerOn);
 			_saveCommand = new RelayCommand(SaveInvoke, () => _patientLoaded && IsPowerOn && 
-			(( _videoSourceService.ActiveVideoSource.SingleClickAcquire && IsPlaying) ||  (!_videoSourceService.ActiveVideoSource.SingleClickAcquire && !IsPlaying)));
+			_videoSourceService.ActiveVideoSource != null && (( _videoSourceService.ActiveVideoSource.SingleClickAcquire && IsPlaying) ||  (!_videoSourceService.ActiveVideoSource.SingleClickAcquire && !IsPlaying)));
 			// Mirroring is allowed only while the preview is playing.
 			_mirrorCommand = new RelayCommand<bool>(MirrorInvoke, isMirrored => IsPlaying);
 			IsPowerOn = videoSourceService.CameraPowerStatus == CameraPowerStatus.On;
