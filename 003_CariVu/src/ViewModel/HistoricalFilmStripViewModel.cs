@@ -159,7 +159,7 @@ namespace CariVu.ViewModel
         private void PatientServiceOnPatientChanged(object sender, PropertyChangedEventArgs e)
         {
             _patient = _patientService.CurrentPatient;
-            DisplayImage(_patient.ComparisonImageId);
+            DisplayImage(_patient?.ComparisonImageId);
             ClearVuOn = _preferences.ModulePreferences.UseClearVu;
         }
 
