@@ -396,9 +396,17 @@ namespace CariVu.ViewModel
             // Captured on the calling thread, so the callback runs back on the UI context while
             // the commit itself runs on the thread pool.
             var syncContext = TaskScheduler.FromCurrentSynchronizationContext();
-            await
-                Task.Run(() => { _mediaStorageService.CommitStagedMedia(); })
-                    .ContinueWith(task => { mediaCommittedCallback?.Invoke(task); }, syncContext);
+            _committingMedia = true;
+            try
+            {
+                await
+                    Task.Run(() => { _mediaStorageService.CommitStagedMedia(); })
+                        .ContinueWith(task => { mediaCommittedCallback?.Invoke(task); }, syncContext);
+            }
+            finally
+            {
+                _committingMedia = false;
+            }
         }
 
         /// <summary>
