@@ -339,9 +339,11 @@ namespace CariVu.ViewModel
         {
             UpdateNavigationOptions();
 
-            // A new collection instance is assigned without PropertyChanged for Capabilities or
-            // ResolutionAvailable, so a binding made earlier keeps the old list.
+            // A new collection instance is assigned, so PropertyChanged is raised for Capabilities
+            // and ResolutionAvailable to let a binding made earlier pick up the new list.
             Capabilities = new ObservableCollection<ComboItem<VideoCapabilities>>(BuildResolutions());
+            RaisePropertyChanged("Capabilities");
+            RaisePropertyChanged("ResolutionAvailable");
             Resolution = _videoSourceService?.ActiveVideoSource?.Resolution;
             // Selecting the first page navigates to the module page every time the screen loads.
             SelectedLocation = NavigableLocations.First();
