@@ -180,8 +180,8 @@ namespace CariVu.ViewModel
                 .TakeWhile(series => Ranges.Count > 0)
                 .Any())
             {
-                // CleanSeries empties SavingName, so the name is captured first.
-                var series = SavingName;
+                // The saved name of the selected series is captured before CleanSeries runs.
+                var series = GetSelectedSeries()?.Name ?? string.Empty;
                 CleanSeries();
                 _seriesNavigator.CurrentSeriesName = series;
             }
@@ -503,7 +503,9 @@ namespace CariVu.ViewModel
                     foreach (var option in SeriesOptions)
                         option.IsSelected = false;
                     series.IsSelected = true;
-                    _seriesNavigator.CurrentSeriesName = series.DisplayText;
+                    _seriesNavigator.CurrentSeriesName = ReferenceEquals(series, CannedSeriesOptions.FirstOrDefault())
+                        ? string.Empty
+                        : series.DisplayText;
                     SeriesDescription = SavingName = string.Empty;
                 }, dlg => { }) {CanRemember = false};
             _dialogMessageService.RaiseMessage(discardChangesMessage);
