@@ -232,7 +232,7 @@ namespace CariVu.ViewModel
             // The first tooth from the single click is prefixed to the multi-click tooth to form
             // one combined number, for example first 11 and then 21 gives 1121. CariVu media
             // always keeps the single tooth only.
-            var toothNumber = _firstSelection == 0 || SelectedAssignmentMedia.Media.Type == SydaviaMediaType.CariVu
+            var toothNumber = _firstSelection == 0 || SelectedAssignmentMedia?.Media.Type == SydaviaMediaType.CariVu
                 ? fdiToothNumber.ToString()
                 : _firstSelection + fdiToothNumber.ToString();
             HandleClick(Convert.ToInt32(toothNumber));
