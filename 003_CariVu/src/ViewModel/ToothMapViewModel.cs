@@ -307,6 +307,7 @@ namespace CariVu.ViewModel
 					if (_seriesNavigator.Teeth.Count == 0)
 						IsPrimary = !IsPrimary;
 				}
+				Ranges.Clear();
 				foreach (ToothRange range in _seriesNavigator.Teeth)
 				{
 					Ranges.Add(new ToothRangeViewModel
@@ -371,7 +372,7 @@ namespace CariVu.ViewModel
 			// A leading '0' is dropped, so "05" looks up "5". A sequence of "0" or "00" clears the
 			// active tooth instead. The lookup matches DisplayText, which is in the configured
 			// notation.
-			string lookUp = s[0].Equals('0') ? s[1].ToString() : s;
+			string lookUp = s[0].Equals('0') && s.Length > 1 ? s[1].ToString() : s;
 			if (lookUp.Equals("0"))
 			{
 				_toothSelectionService.ActiveTeeth = 0;
