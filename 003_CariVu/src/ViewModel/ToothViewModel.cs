@@ -54,6 +54,7 @@ namespace CariVu.ViewModel
 				// HasImages ends true as soon as any image covers the tooth; otherwise it keeps
 				// the last result, which is false. With no images the loop does not run and the
 				// flag stays unchanged.
+				if (_patientService.CurrentPatient.Images != null)
 				foreach (bool hasImage in _patientService.CurrentPatient.Images.Select(image => Teeth.IsToothInRange(ToothNumber, image.ToothNumber)))
 				{
 					HasImages = hasImage;
