@@ -112,7 +112,7 @@ namespace CariVu.ViewModel
 
         private void SaveStill(object sender, EventArgs args)
         {
-            if (SelectedFrame == null)
+            if (SelectedFrame == null || Video == null)
             {
                 return;
             }
