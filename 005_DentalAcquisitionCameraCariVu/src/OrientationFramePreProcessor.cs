@@ -21,9 +21,11 @@ namespace Dental.Acquisition.Camera.CariVu
             
             // The frame is converted to a GDI bitmap to apply the transform, then converted back
             // to replace the caller's frame.
-            var bitmap = frame.ToBitmapUsingPixelCopy();
-            bitmap.RotateFlip(GetRotateFlipXy(fro));
-            frame = bitmap.ToBitmapSourceUsingPixelCopy();
+            using (var bitmap = frame.ToBitmapUsingPixelCopy())
+            {
+                bitmap.RotateFlip(GetRotateFlipXy(fro));
+                frame = bitmap.ToBitmapSourceUsingPixelCopy();
+            }
 
             Result = fro;
         }
