@@ -355,12 +355,30 @@ namespace Dental.Acquisition.Camera
         {
             // Raised asynchronously with BeginInvoke, so handlers run on pool threads and the
             // capture loop is not blocked.
-            NewStill?.BeginInvoke(this, args, null, null);
+            var handlers = NewStill;
+            if (handlers == null)
+            {
+                return;
+            }
+
+            foreach (EventHandler<NewFrameEventArgs> handler in handlers.GetInvocationList())
+            {
+                handler.BeginInvoke(this, args, null, null);
+            }
         }
 
         private void OnNewFrameAcquired(NewFrameEventArgs args)
         {
-            NewFrame?.BeginInvoke(this, args, null, null);
+            var handlers = NewFrame;
+            if (handlers == null)
+            {
+                return;
+            }
+
+            foreach (EventHandler<NewFrameEventArgs> handler in handlers.GetInvocationList())
+            {
+                handler.BeginInvoke(this, args, null, null);
+            }
         }
 
         private void VideoSourceError(object sender, VideoSourceErrorEventArgs eventArgs)
