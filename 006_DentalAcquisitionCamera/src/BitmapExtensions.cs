@@ -97,8 +97,8 @@ namespace Dental.Acquisition.Camera
             //Converting BMP Bitmap to BitmapSource with passing reference to MemoryStream.
             using (var ms = new MemoryStream())
             {
-                ms.Position = 0;
                 bitmap.Save(ms, format);
+                ms.Position = 0;
                 var imageSource = new BitmapImage();
                 imageSource.BeginInit();
                 imageSource.StreamSource = ms;
@@ -132,6 +132,12 @@ namespace Dental.Acquisition.Camera
 
                 case PixelFormat.Format32bppRgb:
                     return System.Windows.Media.PixelFormats.Bgr32;
+
+                case PixelFormat.Format32bppPArgb:
+                    return System.Windows.Media.PixelFormats.Pbgra32;
+
+                case PixelFormat.Format8bppIndexed:
+                    return System.Windows.Media.PixelFormats.Indexed8;
                 default:
                     // Pixel formats not listed map to the default WPF format.
                     return default(System.Windows.Media.PixelFormat);
@@ -163,8 +169,8 @@ namespace Dental.Acquisition.Camera
         }
 
         /// <summary>
-        /// The stream is disposed on return while the Bitmap was built from it; GDI+ Bitmaps
-        /// normally need their stream kept open.
+        /// The stream is disposed on return, so the returned Bitmap is a copy that does not
+        /// depend on it; GDI+ Bitmaps normally need their stream kept open.
         /// </summary>
         public static Bitmap ToBitmapUsingBmpBitmapEncoder(this BitmapSource image)
         {
@@ -173,7 +179,10 @@ namespace Dental.Acquisition.Camera
                 var encoder = new BmpBitmapEncoder { Frames = { BitmapFrame.Create(image) } };
                 encoder.Save(outStream);
 
-                return new Bitmap(outStream);
+                using (var streamBitmap = new Bitmap(outStream))
+                {
+                    return new Bitmap(streamBitmap);
+                }
             }
         }
 
