@@ -48,7 +48,25 @@ namespace Dental.Acquisition.Camera
         /// Uses the processed bitmap when there is one, otherwise the source kept from
         /// construction.
         /// </summary>
-        public BitmapSource Source => PostProcess(ConvertFromBitmap(ProcessedBitmap)) ?? PostProcess(_source);
+        public BitmapSource Source
+        {
+            get
+            {
+                var image = ProcessedBitmap;
+                var fromFile = _processedBitmap == null && _orginalBitmap == null && image != null;
+                try
+                {
+                    return PostProcess(ConvertFromBitmap(image)) ?? PostProcess(_source);
+                }
+                finally
+                {
+                    if (fromFile)
+                    {
+                        image.Dispose();
+                    }
+                }
+            }
+        }
 
         public Dictionary<string, object> Parameters { get; }
 
@@ -110,6 +128,9 @@ namespace Dental.Acquisition.Camera
             {
                 return;
             }
+
+            _orginalBitmap?.Dispose();
+            _processedBitmap?.Dispose();
 
             if (!string.IsNullOrEmpty(_originalBitmapPath))
             {
