@@ -102,8 +102,9 @@ namespace Dental.Acquisition.Camera
             // Insertions and removals are handled alike. Any multimedia or imaging-class PnP
             // change triggers a full rescan rather than a per-device update.
             var td = (ManagementBaseObject) e.NewEvent["TargetInstance"];
-            if (new Guid((string) td["ClassGUID"]) == MultimediaClassGuid ||
-                new Guid((string) td["ClassGUID"]) == ImagingDeviceClassGuid)
+            var classGuid = td["ClassGUID"] as string;
+            if (classGuid != null && (new Guid(classGuid) == MultimediaClassGuid ||
+                new Guid(classGuid) == ImagingDeviceClassGuid))
                 EvaluateAttachedDevices();
         }
 
