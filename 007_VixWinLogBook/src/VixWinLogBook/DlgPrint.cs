@@ -455,6 +455,22 @@ namespace VixWinLogBook
                 currentImageIndex = 0;
             }
 
+            // Pages before FromPage are consumed here without drawing, so no blank pages are emitted.
+            while (_currentPage < printDocument.PrinterSettings.FromPage &&
+                currentImageIndex < myImageList.Count)
+            {
+                _linePos = 0;
+                if (m_rdoGroupByPatient.Checked)
+                {
+                    PrintByPatients(e, false);
+                }
+                else
+                {
+                    PrintByImageTypes(e, false);
+                }
+                _currentPage += 1;
+            }
+
             _linePos = 0;
 
             //printing or re-printing
