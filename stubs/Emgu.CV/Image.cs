@@ -56,18 +56,6 @@ namespace Emgu.CV
 
         internal int Channels => Data.GetLength(2);
 
-        /// <summary>The raw pixel bytes, rows unpadded.</summary>
-        public byte[] Bytes
-        {
-            get
-            {
-                var bytes = new byte[Buffer.ByteLength(Data)];
-                Buffer.BlockCopy(Data, 0, bytes, 0, bytes.Length);
-                return bytes;
-            }
-            set { Buffer.BlockCopy(value, 0, Data, 0, Math.Min(value.Length, Buffer.ByteLength(Data))); }
-        }
-
         public Mat Mat => new Mat(Height, Width, Channels, Values());
 
         public Image<Gray, TDepth> this[int channel] => Split()[channel];
@@ -101,7 +89,7 @@ namespace Emgu.CV
                     var v = Math.Round(values[i]);
                     bytes[i] = v > 255 ? (byte)255 : v > 0 ? (byte)v : (byte)0;
                 }
-                Bytes = bytes;
+                Buffer.BlockCopy(bytes, 0, Data, 0, bytes.Length);
             }
             else
             {

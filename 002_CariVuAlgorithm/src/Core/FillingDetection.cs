@@ -54,12 +54,9 @@ namespace CariVu.Algorithm.Core
                                 break;
                             }
 
-                            // Bytes is indexed as row times width plus column, which assumes no
-                            // row padding; a width not divisible by four would shift this index.
-                            var index = point.Y * width + point.X;
                             // Every contour point must lie on smoothed pixels no brighter than
                             // Threshold for the region to be kept.
-                            if (smoothMedianImage.Bytes[index] > Threshold)
+                            if (smoothMedianImage.Data[point.Y, point.X, 0] > Threshold)
                             {
                                 add = false;
                                 break;
