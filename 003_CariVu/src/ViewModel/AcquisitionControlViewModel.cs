@@ -205,7 +205,8 @@ namespace CariVu.ViewModel
 
 		private void PatientChanged(object sender, PropertyChangedEventArgs e)
 		{
-			_patientLoaded = true;
+			var patient = _patientService.CurrentPatient;
+			_patientLoaded = patient != null && !patient.Equals(new PatientDetails());
 			_playCommand.RaiseCanExecuteChanged();
 			_toggleCommand.RaiseCanExecuteChanged();
 			_saveCommand.RaiseCanExecuteChanged();
