@@ -38,11 +38,11 @@ namespace CariVu.Converters
 
         #endregion
 
-        internal static string FdiToothToImageFile(int fdIToothNumber)
+        internal static string FdiToothToImageFile(int fdiToothNumber)
         {
             int quadrant, base10, supernumerary;
 
-            Teeth.SplitTooth(fdIToothNumber, out quadrant, out base10, out supernumerary);
+            Teeth.SplitTooth(fdiToothNumber, out quadrant, out base10, out supernumerary);
             return string.Format("{0}{1}", quadrant, base10);
         }
     }

@@ -63,7 +63,7 @@ namespace CariVu.Design
 
         #endregion
 
-        #region IDisposeable
+        #region IDisposable
 
         public void Dispose ()
         {

@@ -11,15 +11,15 @@ namespace CariVu.Modules
 	{
 		static NavigationRegistration()
 		{
-			var naviagtor = new NavigationService("ContentFrame");
-			naviagtor.AddPage<CapturePage>();
-			naviagtor.AddPage<AboutPage>();
-			naviagtor.AddPage<ServerNotFoundPage>();
-			naviagtor.AddPage<LesionExamplesPage>();
-			naviagtor.AddPage<SeriesSelectionPage>();
-			naviagtor.AddPage<ToothAssignmentPage>();
+			var navigator = new NavigationService("ContentFrame");
+			navigator.AddPage<CapturePage>();
+			navigator.AddPage<AboutPage>();
+			navigator.AddPage<ServerNotFoundPage>();
+			navigator.AddPage<LesionExamplesPage>();
+			navigator.AddPage<SeriesSelectionPage>();
+			navigator.AddPage<ToothAssignmentPage>();
 
-			GlobalNavigation = naviagtor;
+			GlobalNavigation = navigator;
 		}
 
 		/// <summary>

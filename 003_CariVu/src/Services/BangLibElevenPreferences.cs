@@ -13,7 +13,7 @@ namespace CariVu.Services
     {
         private const string CompanyName           = "Taldarel_Dental";
         private const string SydaviaSection          = "SYDAVIA";
-        private const string XrayAcquistionSection = "X-ray Acquisition";
+        private const string XrayAcquisitionSection = "X-ray Acquisition";
         private const string VideoAcquisitionSection = "Video Acquisition";
         private const string VideoFolderName = "Video";
 
@@ -66,7 +66,7 @@ namespace CariVu.Services
             get
             {
                 bool value;
-                return bool.TryParse(_preferences.GetSetting(XrayAcquistionSection, "UseClassicClearVuMode", bool.FalseString), out value) && value;
+                return bool.TryParse(_preferences.GetSetting(XrayAcquisitionSection, "UseClassicClearVuMode", bool.FalseString), out value) && value;
             }
         }
 

@@ -59,9 +59,9 @@ namespace CariVu.Services
             var destinationDirectory = _pathProvider.GetStagingDirectory();
             var sourceDirectory = GetUncompressedVideoDirectory();
             var item = new CacheMedia(patientId, destinationDirectory);
-            var acquistion = new AcquiredVideo(sourceDirectory, framerate, item, _cacheProvider, _preferencesService) { AcquisitionLocation = location };
-            item.Media = acquistion;
-            return acquistion;
+            var acquisition = new AcquiredVideo(sourceDirectory, framerate, item, _cacheProvider, _preferencesService) { AcquisitionLocation = location };
+            item.Media = acquisition;
+            return acquisition;
         }
 
         public void RemoveMedia(string patientId, IMedia media)

@@ -15,7 +15,7 @@ namespace CariVu.Services
 
         FdiTooth GetNextTooth(int fdiToothNo, bool isFlippedView);
 
-        FdiTooth GetPreviousTooth(int fdiToohNo, bool isFlippedView);
+        FdiTooth GetPreviousTooth(int fdiToothNo, bool isFlippedView);
 
         IEnumerable<FdiTooth> GetSecondaryTeeth(bool isFlippedView);
 

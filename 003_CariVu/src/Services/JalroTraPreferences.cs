@@ -13,7 +13,7 @@ namespace CariVu.Services
     {
         private const string CompanyName = "JalroTra";
         private const string DIAGNOcamSection = "DIAGNOcam";
-        private const string XrayAcquistionSection = "X-ray Acquisition";
+        private const string XrayAcquisitionSection = "X-ray Acquisition";
         private readonly IniSettings _preferences;
 
         public JalroTraPreferences()
@@ -59,7 +59,7 @@ namespace CariVu.Services
             {
                 bool clearVu;
                 // Non DIAGNOcam setting
-                return Boolean.TryParse(_preferences.GetSetting(XrayAcquistionSection, "UseClassicClearVuMode", bool.FalseString), out clearVu) && clearVu;
+                return Boolean.TryParse(_preferences.GetSetting(XrayAcquisitionSection, "UseClassicClearVuMode", bool.FalseString), out clearVu) && clearVu;
             }
         }
 

@@ -12,7 +12,7 @@ namespace CariVu.Services
     {
         private const string CompanyName = "Taldarel_Dental";
         private const string SydaviaSection = "SYDAVIA";
-        private const string XrayAcquistionSection = "X-ray Acquisition";
+        private const string XrayAcquisitionSection = "X-ray Acquisition";
         private readonly IniSettings _preferences;
 
         public NorreDexPreferences()
@@ -67,7 +67,7 @@ namespace CariVu.Services
             get
             {
                 bool b = false;
-                string s = _preferences.GetSetting(XrayAcquistionSection, "UseClassicClearVuMode", b.ToString());
+                string s = _preferences.GetSetting(XrayAcquisitionSection, "UseClassicClearVuMode", b.ToString());
 
                 return bool.TryParse(s, out b) && b;
             }

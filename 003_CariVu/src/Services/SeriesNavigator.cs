@@ -20,7 +20,7 @@ namespace CariVu.Services
         private readonly ISeriesProvider _provider;
         private readonly ObservableCollection<IAcquisitionSeries> _popularSeries = new ObservableCollection<IAcquisitionSeries>();
         private int _currentRange;
-        private string _currenSeriesName = string.Empty;
+        private string _currentSeriesName = string.Empty;
         private bool _isPrimary;
 
         public SeriesNavigator(ISeriesProvider provider)
@@ -99,20 +99,20 @@ namespace CariVu.Services
 
         public string CurrentSeriesName
         {
-            get { return _currenSeriesName; }
+            get { return _currentSeriesName; }
             set
             {
                 // The ad-hoc ranges are cleared even when the name is unchanged.
                 _adHocSeries.AdultTeeth.Clear();
                 _adHocSeries.PrimaryTeeth.Clear();
-                if (_currenSeriesName.Equals(value)) return;
+                if (_currentSeriesName.Equals(value)) return;
 
                 SkipList.Clear();
 
-                _currenSeriesName = value;
+                _currentSeriesName = value;
 
                 // An unknown name falls back to the ad-hoc series.
-                CurrentSeries = _provider.GetSeries(_currenSeriesName) ?? _adHocSeries;
+                CurrentSeries = _provider.GetSeries(_currentSeriesName) ?? _adHocSeries;
 
                 OnPropertyChanged();
             }

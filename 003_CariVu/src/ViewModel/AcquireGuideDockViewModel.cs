@@ -12,12 +12,12 @@ namespace CariVu.ViewModel
             get
             {
                 ICommand localCommand = _dropGuideCommand ??
-                                        (_dropGuideCommand = new DropCommand(OnGuideDroppped));
+                                        (_dropGuideCommand = new DropCommand(OnGuideDropped));
                 return localCommand;
             }
         }
 
-		private void OnGuideDroppped(object sender, DropCommandParameter parameter)
+		private void OnGuideDropped(object sender, DropCommandParameter parameter)
 		{
 			var dropTarget = parameter.DropTarget as ContentControl;
 			var dragSource = parameter.DropSource as ContentControl;

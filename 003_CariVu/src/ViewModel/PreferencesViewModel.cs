@@ -42,9 +42,9 @@ namespace CariVu.ViewModel
         private readonly NavigationService _navService;
 
         public PreferencesViewModel(IPreferencesService preferencesService, IPedalService pedalService,
-            IVideoSourceService videoSourceService, IBangLibProvider banglLibProvider, IApplicationSessionService applicationSessionService)
+            IVideoSourceService videoSourceService, IBangLibProvider bangLibProvider, IApplicationSessionService applicationSessionService)
         {
-            _bangLibProvider = banglLibProvider;
+            _bangLibProvider = bangLibProvider;
             _preferencesService = preferencesService;
             // These subscriptions keep the view model alive as long as the preferences objects;
             // Cleanup must run to detach them, or commits keep firing after the screen is gone.

@@ -33,7 +33,7 @@ namespace CariVu.ViewModel
         private ICommand _dropGuideCommand;
         private bool _editable;
         private bool _editMode;
-        private int _lastSeriesDefintionToothSelection;
+        private int _lastSeriesDefinitionToothSelection;
         private ICommand _saveCommand;
         private string _savingName = string.Empty;
         private string _seriesDescription = string.Empty;
@@ -112,7 +112,7 @@ namespace CariVu.ViewModel
         public ICommand CopySeriesCommand { get; set; }
 
         public ICommand DropGuideCommand => _dropGuideCommand ?? (_dropGuideCommand =
-                                                new DropCommand(OnGuideDroppped));
+                                                new DropCommand(OnGuideDropped));
 
         /// <summary>
         /// A fresh list on every call; canned options come first, so index 0 is always the "Create
@@ -333,7 +333,7 @@ namespace CariVu.ViewModel
             UpdateUI();
         }
 
-        private void OnGuideDroppped(object sender, DropCommandParameter parameter)
+        private void OnGuideDropped(object sender, DropCommandParameter parameter)
         {
             var dropTarget = parameter.DropTarget as System.Windows.Controls.ContentControl;
             var dropTargetParam = parameter.DropTargetParameter as ToothRange;
@@ -440,7 +440,7 @@ namespace CariVu.ViewModel
             {
                 // The last single pick is remembered as the anchor for the next multi-select
                 // range. 0 means no anchor yet.
-                _lastSeriesDefintionToothSelection = selection.ToothNumber;
+                _lastSeriesDefinitionToothSelection = selection.ToothNumber;
                 ranges.Add(new ToothRange(selection.ToothNumber));
             }
             else
@@ -450,9 +450,9 @@ namespace CariVu.ViewModel
                 // an earlier range from that same anchor.
                 if (last != null) ranges.Remove(last);
 
-                if (_lastSeriesDefintionToothSelection == 0)
+                if (_lastSeriesDefinitionToothSelection == 0)
                 {
-                    _lastSeriesDefintionToothSelection = selection.ToothNumber;
+                    _lastSeriesDefinitionToothSelection = selection.ToothNumber;
                     ranges.Add(new ToothRange(selection.ToothNumber));
                 }
                 else
@@ -462,9 +462,9 @@ namespace CariVu.ViewModel
                         : Constants.UpperTeethAdult.Concat(Constants.LowerTeethAdult);
                     // The two tooth numbers are joined as text, smaller first, e.g. anchor 14 and
                     // pick 3 give "314", and that number is passed as the range.
-                    var range = _lastSeriesDefintionToothSelection <= selection.ToothNumber
-                        ? _lastSeriesDefintionToothSelection + selection.ToothNumber.ToString()
-                        : selection.ToothNumber + _lastSeriesDefintionToothSelection.ToString();
+                    var range = _lastSeriesDefinitionToothSelection <= selection.ToothNumber
+                        ? _lastSeriesDefinitionToothSelection + selection.ToothNumber.ToString()
+                        : selection.ToothNumber + _lastSeriesDefinitionToothSelection.ToString();
                     var selected = list.Where(option => Teeth.IsToothInRange(option, Convert.ToInt32(range))).ToList();
                     ranges.Add(new ToothRange(selected));
                 }

@@ -26,14 +26,14 @@ namespace CariVu.ViewModel
         private ICommand _imageDropCommand;
         private ObservableCollection<MediaFolder> _imageFolders;
         private ICommand _pageLoadedCommand;
-        private FilmStripMedia _selectedAassignmentMedia;
+        private FilmStripMedia _selectedAssignmentMedia;
         private ICommand _toothAssignmentCanceledCommand;
         private ICommand _toothAssignmentCompletedCommand;
         private readonly Dental.Teeth.Utility.ToothNo _toothNo;
         private int _firstSelection = 0;
         private ICommand _toothAssignmentKeyShortcutCommand;
         private ICommand _toothChartClickedCommand;
-        private ICommand _toothChartMultClick;
+        private ICommand _toothChartMultiClickCommand;
 
         public ToothAssignmentPageViewModel(
             INavigationService navigationService,
@@ -66,14 +66,14 @@ namespace CariVu.ViewModel
 
         public FilmStripMedia SelectedAssignmentMedia
         {
-            get => _selectedAassignmentMedia;
+            get => _selectedAssignmentMedia;
             set
             {
                 // The selection is stored first, so the tooth highlight below reflects the new
                 // media; a null value leaves the chart highlight unchanged.
-                Set(ref _selectedAassignmentMedia, value);
+                Set(ref _selectedAssignmentMedia, value);
                 if (value != null)
-                    UpdateSelection(_selectedAassignmentMedia.Media.ToothNumber);
+                    UpdateSelection(_selectedAssignmentMedia.Media.ToothNumber);
             }
         }
 
@@ -83,7 +83,7 @@ namespace CariVu.ViewModel
         {
             // Apply is enabled once at least one tooth folder exists, even if some images are
             // still unassigned.
-            get { return _toothAssignmentCompletedCommand ?? (_toothAssignmentCompletedCommand = new RelayCommand(() => { EndAssignmentSession(ApplyAction); }, ToothAssignmenCanApply)); }
+            get { return _toothAssignmentCompletedCommand ?? (_toothAssignmentCompletedCommand = new RelayCommand(() => { EndAssignmentSession(ApplyAction); }, ToothAssignmentCanApply)); }
         }
 
         public ICommand ToothAssignmentCanceledCommand
@@ -105,7 +105,7 @@ namespace CariVu.ViewModel
 
         public ICommand ToothChartMultiClickCommand
         {
-            get { return _toothChartMultClick ?? (_toothChartMultClick = new RelayCommand<int>(ToothChartMultiClickedAction)); }
+            get { return _toothChartMultiClickCommand ?? (_toothChartMultiClickCommand = new RelayCommand<int>(ToothChartMultiClickedAction)); }
         }
 
         public ICommand PageLoadedCommand
@@ -184,7 +184,7 @@ namespace CariVu.ViewModel
                 ImageFolders.Remove(mediaFolder);
         }
 
-        private bool ToothAssignmenCanApply()
+        private bool ToothAssignmentCanApply()
         {
             return ImageFolders.Any(o => !o.IsUnassigned);
         }

@@ -40,7 +40,7 @@ namespace CariVu.ViewModel
 		private bool _isPrimary;
 		private ICommand _keyPressedCommand;
 		private ICommand _rangeClickCommand;
-		private ICommand _seriedEditorLoadedCommand;
+		private ICommand _seriesEditorLoadedCommand;
 		private ICommand _skipRangeCommand;
 		private string _toothShortcut;
 		private bool _toothShortcutActive;
@@ -89,7 +89,7 @@ namespace CariVu.ViewModel
 			_preferences.ModulePreferences.PropertyChanged += ModulePreferencesOnPropertyChanged;
 
 			MessengerInstance.Register<NotificationMessage<Key>>(this, "ToothMapViewModel",
-				NavigatioNotificationReceived);
+				NavigationNotificationReceived);
 
 			// Handlers hold this exact collection instance; whenever the navigator hands out a new
 			// Teeth collection, the old handler is detached and a new one attached.
@@ -184,7 +184,7 @@ namespace CariVu.ViewModel
 
 		public ICommand SeriesEditorLoadedCommand
 		{
-			get { return _seriedEditorLoadedCommand ?? (_seriedEditorLoadedCommand = new RelayCommand<bool>(EditorLoaded)); }
+			get { return _seriesEditorLoadedCommand ?? (_seriesEditorLoadedCommand = new RelayCommand<bool>(EditorLoaded)); }
 		}
 
 		public ICommand ToothSelectedCommand { get; }
@@ -417,7 +417,7 @@ namespace CariVu.ViewModel
 			_toothMapService.PressKey(key);
 		}
 
-		private void NavigatioNotificationReceived(NotificationMessage<Key> obj)
+		private void NavigationNotificationReceived(NotificationMessage<Key> obj)
 		{
 			OnKeyboardToothNavigation(obj.Content);
 		}

@@ -181,8 +181,8 @@ namespace CariVu.ViewModel
                     }
                     // Ticks are 100 ns units, so dividing by 10000 gives milliseconds, rounded up;
                     // the sleep pads each frame to the full span.
-                    var ellapsedMilliseconds = Math.Ceiling((DateTime.Now.Ticks - startTime)/10000.0d);
-                    var waitTime = span - ellapsedMilliseconds;
+                    var elapsedMilliseconds = Math.Ceiling((DateTime.Now.Ticks - startTime)/10000.0d);
+                    var waitTime = span - elapsedMilliseconds;
                     if (waitTime < 0)
                     {
                         waitTime = 0;
