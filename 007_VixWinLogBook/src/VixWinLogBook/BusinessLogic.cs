@@ -231,8 +231,8 @@ namespace VixWinLogBook
             {
                 // Looks up ID in the "<namespace>.Strings" resources of this assembly. A missing
                 // key or any lookup failure returns Default.
-                ResourceManager resManger = new ResourceManager(typeof(BusinessLogic).Namespace + ".Strings", typeof(BusinessLogic).Assembly);
-                string loadCap = resManger.GetString(ID);
+                ResourceManager resManager = new ResourceManager(typeof(BusinessLogic).Namespace + ".Strings", typeof(BusinessLogic).Assembly);
+                string loadCap = resManager.GetString(ID);
                 if (loadCap == null)
                     return Default;
                 return loadCap;
@@ -283,7 +283,7 @@ namespace VixWinLogBook
         private void DataLoadFunc(EventHandler<VxStatusEventArgs> statusUpdate)
         {
             // null means success. The finally block raises Ready or Error depending on it.
-            string ex = null;
+            string error = null;
 
             // The previous data set is disposed first, so myData is null until the new one is
             // created below.
@@ -315,7 +315,7 @@ namespace VixWinLogBook
             }
             catch (DllNotFoundException notFoundEx)
             {
-                ex = LoadRes("Warning.Vic32DllNotFound", "Can't read VixWin image headers\n(vic32.dll is missing)");
+                error = LoadRes("Warning.Vic32DllNotFound", "Can't read VixWin image headers\n(vic32.dll is missing)");
                 if (myData != null)
                 {
                     myData.Dispose();
@@ -327,7 +327,7 @@ namespace VixWinLogBook
             }
             catch (Exception e)
             {
-                ex = e.Message;
+                error = e.Message;
                 if (myData != null)
                 {
                     myData.Dispose();
@@ -366,19 +366,19 @@ namespace VixWinLogBook
             }
             catch (DllNotFoundException)
             {
-                ex = LoadRes("Warning.Vic32DllNotFound", "Can't read VixWin image headers\n(vic32.dll is missing)");
+                error = LoadRes("Warning.Vic32DllNotFound", "Can't read VixWin image headers\n(vic32.dll is missing)");
             }
             catch (Exception e)
             {
                 // Other failures are not rethrown. Their message reaches subscribers only through
                 // Error.
-                ex = e.Message;
+                error = e.Message;
             }
             finally
             {
                 // Cleared so that the next Init or ImageFilter call finds no running worker.
                 SelectionThread = null;
-                if (ex == null)
+                if (error == null)
                 {
                     if (Ready != null)
                     {
@@ -389,7 +389,7 @@ namespace VixWinLogBook
                 {
                     if (Error != null)
                     {
-                        Error(new VxErrorEventArgs(ex));
+                        Error(new VxErrorEventArgs(error));
                     }
                 }
             }
@@ -401,7 +401,7 @@ namespace VixWinLogBook
         private void DataUpdateFunc()
         {
             // Here an empty string, not null, marks success; it is tested by Length below.
-            string ex = "";
+            string error = "";
             try
             {
                 if (Processing != null)
@@ -418,12 +418,12 @@ namespace VixWinLogBook
             }
             catch (Exception e)
             {
-                ex = e.Message;
+                error = e.Message;
             }
             finally
             {
                 SelectionThread = null;
-                if (ex.Length == 0)
+                if (error.Length == 0)
                 {
                     if (Ready != null)
                     {
@@ -434,7 +434,7 @@ namespace VixWinLogBook
                 {
                     if (Error != null)
                     {
-                        Error(new VxErrorEventArgs(ex));
+                        Error(new VxErrorEventArgs(error));
                     }
                 }
             }

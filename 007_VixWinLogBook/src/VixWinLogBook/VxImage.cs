@@ -44,7 +44,7 @@ namespace VixWinLogBook
         private bool m_spine;
         private int m_treatmentFlags1;
         private int m_treatmentFlags2;
-        private int m_treatmentSpacial;
+        private int m_treatmentSpatial;
         private int m_brightness;
         private int m_contrast;
         private VxFileFormat m_fileformat;
@@ -133,8 +133,8 @@ namespace VixWinLogBook
                 PatientLastName = ReadStringTag("PATLASTNAME", 31);
                 PatientFirstName = ReadStringTag("PATFIRSTNAME", 31);
                 PatientBirthdate = ReadDateTag("PATBIRTHDATE");
-                string gndr = ReadStringTag("PATSEX", 1).ToUpper();
-                switch (gndr)
+                string code = ReadStringTag("PATSEX", 1).ToUpper();
+                switch (code)
                 {
                     case "M":
                         PatientGender = PatientGender.Male;
@@ -205,10 +205,10 @@ namespace VixWinLogBook
                 Brightness = ReadIntTag("BRIGHTNESS");
                 Contrast = ReadIntTag("CONTRAST");
 
-                // The gndr variable is reused here for the one-letter file format code;
-                // unrecognised letters give Unknown.
-                gndr = ReadStringTag("FILEFORMAT", 1).ToUpper();
-                switch (gndr)
+                // The code variable, read above for PATSEX, is reused here for the one-letter file
+                // format code; unrecognised letters give Unknown.
+                code = ReadStringTag("FILEFORMAT", 1).ToUpper();
+                switch (code)
                 {
                     case "T":
                         FileFormat = VxFileFormat.TIF;
@@ -253,8 +253,8 @@ namespace VixWinLogBook
                 // ImageSource must be set before the image type switch, because type "G" depends
                 // on it.
                 ImageSource = (VxImageSource)ReadIntTag("IMAGESOURCE");
-                gndr = ReadStringTag("IMAGETYPE", 1).ToUpper();
-                switch (gndr)
+                code = ReadStringTag("IMAGETYPE", 1).ToUpper();
+                switch (code)
                 {
                     // Type "G" means a greyscale image; it becomes CBCT_3D only for the listed 3D
                     // sources and is treated as an X-ray otherwise.
@@ -858,11 +858,11 @@ namespace VixWinLogBook
         {
             get
             {
-                return m_treatmentSpacial;
+                return m_treatmentSpatial;
             }
             set
             {
-                m_treatmentSpacial = value;
+                m_treatmentSpatial = value;
             }
         }
 
