@@ -256,7 +256,7 @@ namespace VixWinLogBookTests
         /// separator in the three-character case counts toward the length.
         /// </summary>
         [Test]
-        public void PatientorientationLength2()
+        public void PatientOrientationLength2()
         {
             image.PatientOrientation = "LF";
             Assert.AreEqual("LF", image.PatientOrientation);
@@ -273,7 +273,7 @@ namespace VixWinLogBookTests
         /// A four-character orientation throws InvalidImageException. It is not shortened.
         /// </summary>
         [Test]
-        public void PatientorientationLength4()
+        public void PatientOrientationLength4()
         {
             Assert.That(delegate { return image.PatientOrientation = "0123"; }, Throws.TypeOf<VixWinLogBook.InvalidImageException>());
         }

@@ -8,7 +8,7 @@ namespace VixWinLogBookTests
     /// identified in the output.
     /// </summary>
     [TestFixture]
-    public class VxTeethTests_ByteWing : AssertionHelper
+    public class VxTeethTests_BiteWing : AssertionHelper
     {
         /// <summary>
         /// Read tests pass false and one stored number per region, 1 through 10, in the order UL,
