@@ -528,7 +528,7 @@ namespace VixWinLogBook
                 printDocument.PrinterSettings.PrinterName != null)
             {
                 m_printPreview.Zoom = (double)m_printPreview.Width /
-                    (double)printDocument.DefaultPageSettings.Bounds.Width
+                    printDocument.DefaultPageSettings.Bounds.Width
                     * 0.98;
             }
         }

@@ -259,8 +259,7 @@ namespace VixWinLogBook
                     // Type "G" means a greyscale image; it becomes CBCT_3D only for the listed 3D
                     // sources and is treated as an X-ray otherwise.
                     case "G":
-                        VxImageSource vis = ImageSource;
-                        switch (vis)
+                        switch (ImageSource)
                         {
                             // This is 3D, otherwise XRAY
                             case VxImageSource.GXDP700_3D:
@@ -1116,10 +1115,9 @@ namespace VixWinLogBook
         {
             get
             {
-                VxImageSource vis = this.ImageSource;
                 // Sources not listed in either group leave m_realXray unchanged, so they return
                 // the last value set or computed.
-                switch (vis)
+                switch (this.ImageSource)
                 {
                     case VxImageSource.Unknown:
                     case VxImageSource.CaldavoCamera:
@@ -1245,8 +1243,7 @@ namespace VixWinLogBook
             get
             {
                 // The value returned is the file's last access time, not its write time.
-                FileInfo fi = new FileInfo(this.ImageFileName);
-                return fi.LastAccessTime;
+                return new FileInfo(this.ImageFileName).LastAccessTime;
             }
         }
 

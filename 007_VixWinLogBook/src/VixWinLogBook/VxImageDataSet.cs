@@ -365,29 +365,29 @@ namespace VixWinLogBook
         {
           //new patient, create new record ...
           obj = new object[Tables[PATTABLE].Columns.Count];
-          obj[0] = (string)image.PatientID;
+          obj[0] = image.PatientID;
           if ((image.PatientFirstName != null) && (image.PatientFirstName.Length > 0))
           {
-            obj[1] = (string)image.PatientFirstName;
+            obj[1] = image.PatientFirstName;
           }
           if ((image.PatientLastName != null) && (image.PatientLastName.Length > 0))
           {
-            obj[2] = (string)image.PatientLastName;
+            obj[2] = image.PatientLastName;
           }
           // DateTime.MinValue and a gender of 0 mean "not set", so these slots stay null and are
           // stored as DBNull.
           if (image.PatientBirthdate != DateTime.MinValue)
           {
-            obj[3] = (DateTime)image.PatientBirthdate;
+            obj[3] = image.PatientBirthdate;
           }
           if (image.PatientGender != 0)
           {
             obj[4] = (int)image.PatientGender;
           }
-          obj[5] = (bool)image.PatientIsPregnant;
+          obj[5] = image.PatientIsPregnant;
           // For a new patient, LastImageNumber starts at this image's number. Later images
           // overwrite it, so it reflects the most recently scanned file.
-          obj[6] = (int)image.Number;
+          obj[6] = image.Number;
 
           // AcceptChanges marks the row unchanged, so the loaded set reports no pending edits.
           Tables[PATTABLE].Rows.Add(obj).AcceptChanges();
@@ -402,12 +402,12 @@ namespace VixWinLogBook
           DataRow row = rows[0];
           // Existing patients are overwritten with the latest image's values. Here a MinValue
           // birth date is stored as is rather than as DBNull.
-          row["FirstName"] = (string)image.PatientFirstName;
-          row["LastName"] = (string)image.PatientLastName;
-          row["BirthDate"] = (DateTime)image.PatientBirthdate;
+          row["FirstName"] = image.PatientFirstName;
+          row["LastName"] = image.PatientLastName;
+          row["BirthDate"] = image.PatientBirthdate;
           row["Sex"] = (int)image.PatientGender;
-          row["IsPregnant"] = (bool)image.PatientIsPregnant;
-          row["LastImageNumber"] = (int)image.Number;
+          row["IsPregnant"] = image.PatientIsPregnant;
+          row["LastImageNumber"] = image.Number;
           row.AcceptChanges();
         }
 
@@ -434,52 +434,52 @@ namespace VixWinLogBook
         if (rows == null | rows.Length == 0)
         {
           obj = new object[Tables[IMGTABLE].Columns.Count];
-          obj[0] = (string)image.PatientID;
-          obj[1] = (string)image.ImageFileName;
+          obj[0] = image.PatientID;
+          obj[1] = image.ImageFileName;
           if (image.ImageCaptureDate != DateTime.MinValue)
           {
-            obj[2] = (DateTime)image.ImageCaptureDate;
+            obj[2] = image.ImageCaptureDate;
           }
           // Image.Teeth must not be null here, or building the row throws.
-          obj[3] = (string)image.Teeth.Teeth;
-          obj[4] = (bool)image.DisplayAsChildTeeth;
+          obj[3] = image.Teeth.Teeth;
+          obj[4] = image.DisplayAsChildTeeth;
           obj[5] = (int)image.ImageType;
           obj[6] = (int)image.ImageSource;
-          obj[7] = (string)image.ImageNotes;
+          obj[7] = image.ImageNotes;
           // Exposure values of zero or less are treated as unknown and stored as DBNull.
           if (image.ExposureVoltage > 0)
           {
-            obj[8] = (int)image.ExposureVoltage;
+            obj[8] = image.ExposureVoltage;
           }
           if (image.ExposureCurrent > 0)
           {
-            obj[9] = (int)image.ExposureCurrent;
+            obj[9] = image.ExposureCurrent;
           }
           if (image.ExposureTime > 0)
           {
-            obj[10] = (int)image.ExposureTime;
+            obj[10] = image.ExposureTime;
           }
           if (image.ExposureDose > 0)
           {
-            obj[11] = (int)image.ExposureDose;
+            obj[11] = image.ExposureDose;
           }
 
-          obj[12] = (string)image.PatientFirstName;
-          obj[13] = (string)image.PatientLastName;
+          obj[12] = image.PatientFirstName;
+          obj[13] = image.PatientLastName;
           if (image.PatientBirthdate != DateTime.MinValue)
           {
-            obj[14] = (DateTime)image.PatientBirthdate;
+            obj[14] = image.PatientBirthdate;
           }
           if (image.PatientGender != 0)
           {
             obj[15] = (int)image.PatientGender;
           }
-          obj[16] = (bool)image.PatientIsPregnant ? true : false;
-          obj[17] = (bool)image.IsRealXray ? true : false;
-          obj[18] = (string)image.DentistName;
+          obj[16] = image.PatientIsPregnant;
+          obj[17] = image.IsRealXray;
+          obj[18] = image.DentistName;
           if (image.LastTouched != DateTime.MinValue)
           {
-            obj[19] = (DateTime)image.LastTouched;
+            obj[19] = image.LastTouched;
           }
 
           Tables[IMGTABLE].Rows.Add(obj).AcceptChanges();
