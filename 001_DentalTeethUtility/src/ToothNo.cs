@@ -6,7 +6,6 @@ namespace Dental.Teeth.Utility
     /// </summary>
     public class ToothNo
     {
-        // @story #243234
         // @note Teeth Notation:
         // @note n: Zahn-Nummer
 

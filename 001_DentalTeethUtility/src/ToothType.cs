@@ -9,7 +9,6 @@ namespace Dental.Teeth.Utility
         Molar
     }
 
-    // @story #147404
     public class ToothType
     {
         /// <summary>
