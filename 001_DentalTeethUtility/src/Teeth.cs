@@ -118,8 +118,8 @@ namespace Dental.Teeth.Utility
         /// </summary>
         public static void SplitTooth(int z, out int q, out int n)
         {
-            int z2;
-            SplitTooth(z, out q, out n, out z2);
+            int prim;
+            SplitTooth(z, out q, out n, out prim);
         }
 
         /// <summary>
