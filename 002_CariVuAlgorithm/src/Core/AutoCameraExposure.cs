@@ -37,7 +37,7 @@ namespace CariVu.Algorithm.Core
         /// <summary>
         /// This queue is static, so every instance shares the same recent motion scores.
         /// </summary>
-        private static readonly Queue<double> AssesmentQueue = new Queue<double>(QueueSize);
+        private static readonly Queue<double> AssessmentQueue = new Queue<double>(QueueSize);
 
         private readonly Queue<System.Drawing.Bitmap> _imageQueue = new Queue<System.Drawing.Bitmap>(11);
 
@@ -163,20 +163,20 @@ namespace CariVu.Algorithm.Core
 
             // The count before enqueueing is kept, so stability is only judged once the queue has
             // already held five scores.
-            int currentCount = AssesmentQueue.Count;
+            int currentCount = AssessmentQueue.Count;
             if (currentCount == QueueSize)
             {
-                AssesmentQueue.Dequeue();
+                AssessmentQueue.Dequeue();
             }
 
-            AssesmentQueue.Enqueue(differenceRatio);
+            AssessmentQueue.Enqueue(differenceRatio);
 
             if (_acquireNextFrame)
             {
                 if (currentCount == QueueSize)
                 {
                     bool stable = true;
-                    foreach (double ratio in AssesmentQueue)
+                    foreach (double ratio in AssessmentQueue)
                     {
                         // Any score above zero blocks capture, so all five scores must round to
                         // 0.00.
@@ -288,22 +288,22 @@ namespace CariVu.Algorithm.Core
             #region Method 1
 
             Matrix<byte> kernel = new Matrix<byte>(new byte[,] { { 0, 1, 0 }, { 1, 1, 1 }, { 0, 1, 0 } });
-            var emguMorphemguOpenImage = new Image<Gray, byte>(width, height);
+            var emguMorphClosedImage = new Image<Gray, byte>(width, height);
             Emgu.CV.CvInvoke.MorphologyEx(emguInvertaChannelThresholdImage.Convert<Gray, byte>(),
-                emguMorphemguOpenImage, Emgu.CV.CvEnum.MorphOp.Close, kernel, new System.Drawing.Point(-1, -1), 2,
+                emguMorphClosedImage, Emgu.CV.CvEnum.MorphOp.Close, kernel, new System.Drawing.Point(-1, -1), 2,
                 Emgu.CV.CvEnum.BorderType.Default, default(MCvScalar));
-            var emguHoleFilledMorphemguOpenImage = ImageUtility.FillHoles(emguMorphemguOpenImage);
+            var emguHoleFilledMorphClosedImage = ImageUtility.FillHoles(emguMorphClosedImage);
 
-            var emguMorphemguCloseImage = new Image<Gray, byte>(width, height);
+            var emguMorphOpenedImage = new Image<Gray, byte>(width, height);
             Matrix<byte> kernel2 = new Matrix<byte>(new byte[,] { { 1, 1, 1, 1, 1 }, { 1, 1, 1, 1, 1 }, { 1, 1, 1, 1, 1 }, { 1, 1, 1, 1, 1 }, { 1, 1, 1, 1, 1 } });
-            Emgu.CV.CvInvoke.MorphologyEx(emguHoleFilledMorphemguOpenImage, emguMorphemguCloseImage, Emgu.CV.CvEnum.MorphOp.Open,
+            Emgu.CV.CvInvoke.MorphologyEx(emguHoleFilledMorphClosedImage, emguMorphOpenedImage, Emgu.CV.CvEnum.MorphOp.Open,
                 kernel2, new System.Drawing.Point(-1, -1), 2, Emgu.CV.CvEnum.BorderType.Default, default(MCvScalar));
-            var emguObjectOnlyMorphemguCloseImage = ImageUtility.FindLargestObject(emguMorphemguCloseImage);
+            var emguObjectOnlyMorphOpenedImage = ImageUtility.FindLargestObject(emguMorphOpenedImage);
             var emguGrayaChannelThresholdImage = emguaChannelThresholdImage.Convert<Gray, byte>();
 
             // Too large a reddish share inside the largest object, above 0.03 of the image, means
             // not teeth.
-            if ((double)Emgu.CV.CvInvoke.CountNonZero(emguObjectOnlyMorphemguCloseImage & emguGrayaChannelThresholdImage) / (width * height) > NormCrossCorrThreshold)
+            if ((double)Emgu.CV.CvInvoke.CountNonZero(emguObjectOnlyMorphOpenedImage & emguGrayaChannelThresholdImage) / (width * height) > NormCrossCorrThreshold)
             {
                 return false;
             }
@@ -314,16 +314,16 @@ namespace CariVu.Algorithm.Core
             var emguMorphOpenImage = new Image<Gray, byte>(width, height);
             Emgu.CV.CvInvoke.MorphologyEx(emguInvertaChannelThresholdImage.Convert<Gray, byte>(), emguMorphOpenImage,
                 Emgu.CV.CvEnum.MorphOp.Erode, kernel2, new System.Drawing.Point(-1, -1), 5, Emgu.CV.CvEnum.BorderType.Default, default(MCvScalar));
-            emguObjectOnlyMorphemguCloseImage = ImageUtility.FindLargestObject(emguMorphOpenImage);
+            emguObjectOnlyMorphOpenedImage = ImageUtility.FindLargestObject(emguMorphOpenImage);
             Image<Lab, float> emguCroppedImage = emguLabImage.CopyBlank();
-            emguLabImage.Copy(emguCroppedImage, emguObjectOnlyMorphemguCloseImage);
+            emguLabImage.Copy(emguCroppedImage, emguObjectOnlyMorphOpenedImage);
             // Channel 2 is b*; positive b* within the largest object marks yellowish, tooth-like
             // pixels.
             var emguCroppedbChannelThresholdImage2 = emguCroppedImage.Split()[2].ThresholdBinary(new Gray(1), new Gray(255)).Convert<Gray, byte>();
             int totalPixels2 = Emgu.CV.CvInvoke.CountNonZero(emguCroppedbChannelThresholdImage2);
             // If the whole object is yellowish this count is zero and the ratio below becomes
             // infinity, which passes.
-            int lipsPixels2 = Emgu.CV.CvInvoke.CountNonZero(emguObjectOnlyMorphemguCloseImage - emguCroppedbChannelThresholdImage2);
+            int lipsPixels2 = Emgu.CV.CvInvoke.CountNonZero(emguObjectOnlyMorphOpenedImage - emguCroppedbChannelThresholdImage2);
             if (lipsPixels2 < 0)
                 return false;
 

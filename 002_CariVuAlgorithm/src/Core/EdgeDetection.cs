@@ -212,13 +212,13 @@ namespace CariVu.Algorithm.Core
         /// <summary>
         /// Process the iteration.
         /// </summary>
-        /// <param name="i2"></param>
-        private void ProcessIteration(int i2)
+        /// <param name="iteration"></param>
+        private void ProcessIteration(int iteration)
         {
             #region calculate normal
             // The first two and last two neighbours wrap around because the contour is closed, so
             // at least three points are needed.
-            if (i2 != -1)
+            if (iteration != -1)
             {
                 _normals[0] = ComputeNormal(_points[_npt - 1], _points[1]);
                 _normals[_npt - 1] = ComputeNormal(_points[_npt - 2], _points[0]);
@@ -237,21 +237,21 @@ namespace CariVu.Algorithm.Core
             Parallel.For(0, _npt, i =>
             {
                 Vector vec2 = ComputeDisplacement(i, DispMax, out gradientFound[i]);
-                double magnitute = Math.Sqrt(vec2.X * vec2.X + vec2.Y * vec2.Y);
+                double magnitude = Math.Sqrt(vec2.X * vec2.X + vec2.Y * vec2.Y);
 
                 // Caps movement at DispMax while keeping direction. For example, a raw shift of 50
                 // is scaled by 20/50 down to length 20.
-                if (magnitute > DispMax)
+                if (magnitude > DispMax)
                 {
-                    _deplace[i] = Vector.Multiply(vec2, DispMax / magnitute);
-                    magnitute = DispMax;
+                    _deplace[i] = Vector.Multiply(vec2, DispMax / magnitude);
+                    magnitude = DispMax;
                 }
                 else
                 {
                     _deplace[i] = vec2;
                 }
 
-                forceA[i] = magnitute;
+                forceA[i] = magnitude;
             });
             // Stop check comes after moving, so the pass that sets the flag still applies its
             // displacement.
@@ -308,7 +308,7 @@ namespace CariVu.Algorithm.Core
 
             // Resamples only when the longest segment is more than 1.5 times the shortest, unless
             // this is the initial pass, which always resamples.
-            if (!(distMax / distMin > 1.5) || !InterationResample)
+            if (!(distMax / distMin > 1.5) || !IterationResample)
             {
                 if (!init)
                 {
@@ -665,11 +665,11 @@ namespace CariVu.Algorithm.Core
         {
             var convertedImage = inImage.Convert<Gray, float>();
 
-            var gaussialImage = convertedImage.SmoothGaussian(smooth);
+            var gaussianImage = convertedImage.SmoothGaussian(smooth);
 
-            var sobelX = gaussialImage.Sobel(1, 0, -1);
+            var sobelX = gaussianImage.Sobel(1, 0, -1);
 
-            var sobelY = gaussialImage.Sobel(0, 1, -1);
+            var sobelY = gaussianImage.Sobel(0, 1, -1);
 
             var sobelXPow = sobelX.Pow(2.0);
             var sobelYPow = sobelY.Pow(2.0);
@@ -945,7 +945,7 @@ namespace CariVu.Algorithm.Core
         /// <summary>
         /// Exit snake points recalculation with invalid/improper positions.
         /// </summary>
-        private static readonly bool InterationResample = true;
+        private static readonly bool IterationResample = true;
 
         /// <summary>
         /// Whether to normalize image using Deriche model.
