@@ -36,9 +36,9 @@ namespace CariVu.Algorithm.Tests
             Assert.That(subtraction.BackgroundSubtractionMethod(halves), Is.EqualTo(0.5));
 
             var histogram = new MotionDetection();
-            Assert.That(histogram.HistogramComparisionMethod(flat), Is.EqualTo(0));
-            Assert.That(histogram.HistogramComparisionMethod(flat), Is.EqualTo(0));
-            Assert.That(histogram.HistogramComparisionMethod(halves), Is.EqualTo(0.5));
+            Assert.That(histogram.HistogramComparisonMethod(flat), Is.EqualTo(0));
+            Assert.That(histogram.HistogramComparisonMethod(flat), Is.EqualTo(0));
+            Assert.That(histogram.HistogramComparisonMethod(halves), Is.EqualTo(0.5));
 
             var correlation = new MotionDetection();
             Assert.That(correlation.NormalizedCrossCorrelationMethod(flat), Is.EqualTo(0));

@@ -54,7 +54,7 @@ namespace CariVu.Algorithm.Core
             }
         }
 
-        public double HistogramComparisionMethod(Emgu.CV.Image<Emgu.CV.Structure.Gray, System.Byte> sourceImage)
+        public double HistogramComparisonMethod(Emgu.CV.Image<Emgu.CV.Structure.Gray, System.Byte> sourceImage)
         {
             _currentImage = sourceImage;
 
