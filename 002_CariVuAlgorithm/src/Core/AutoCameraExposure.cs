@@ -327,7 +327,7 @@ namespace CariVu.Algorithm.Core
             if (lipsPixels2 < 0)
                 return false;
 
-            double ratio = (double)totalPixels2 / (double)lipsPixels2;
+            double ratio = (double)totalPixels2 / lipsPixels2;
             if (ratio < 0.3)
             {
                 return false;

@@ -498,9 +498,7 @@ namespace CariVu.Algorithm.Core
             // bilinear interpolate
             var color1 = ((1 - dx) * color11) + (dx * color12);
             var color2 = ((1 - dx) * color21) + (dx * color22);
-            var color = ((1 - dy) * color1) + (dy * color2);
-
-            return color;
+            return ((1 - dy) * color1) + (dy * color2);
         }
 
         /// <summary>
@@ -519,7 +517,6 @@ namespace CariVu.Algorithm.Core
 
             // for results
             gradFound = true;
-            var displaceResult = new Vector();
 
             // for profile
             var prol = new double[SearchDistance * 2 + 1];
@@ -623,8 +620,7 @@ namespace CariVu.Algorithm.Core
             }
             // Adds no extra scaling beyond the unit normal, so the shift in pixels equals the
             // number of profile steps.
-            displaceResult = Vector.Multiply(vecNormal, dis);
-            return displaceResult;
+            return Vector.Multiply(vecNormal, dis);
         }
 
         /// <summary>
