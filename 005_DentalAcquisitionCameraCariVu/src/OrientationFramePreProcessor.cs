@@ -15,19 +15,19 @@ namespace Dental.Acquisition.Camera.CariVu
         public void Process(ref BitmapSource frame, AcquisitionContext context)
         {
             var processor = GetProcessor(context);
-            var fro = processor.ProcessFrame();
-            fro.OrientationMode = context.OrientationModeMode;
-            fro.FlippedViewOn = context.FlippedView;
+            var orientation = processor.ProcessFrame();
+            orientation.OrientationMode = context.OrientationModeMode;
+            orientation.FlippedViewOn = context.FlippedView;
             
             // The frame is converted to a GDI bitmap to apply the transform, then converted back
             // to replace the caller's frame.
             using (var bitmap = frame.ToBitmapUsingPixelCopy())
             {
-                bitmap.RotateFlip(GetRotateFlipXy(fro));
+                bitmap.RotateFlip(GetRotateFlipXy(orientation));
                 frame = bitmap.ToBitmapSourceUsingPixelCopy();
             }
 
-            Result = fro;
+            Result = orientation;
         }
 
         FrameProcessorBase GetProcessor(AcquisitionContext context)
@@ -50,24 +50,24 @@ namespace Dental.Acquisition.Camera.CariVu
         /// </summary>
         private static RotateFlipType GetRotateFlipXy(FrameOrientationResult e)
         {
-            var rotaerFlipType = RotateFlipType.RotateNoneFlipNone;
+            var rotateFlipType = RotateFlipType.RotateNoneFlipNone;
             if (e == null)
             {
-                return rotaerFlipType;
+                return rotateFlipType;
             }
 
             if (e.FlipY)
             {
-                rotaerFlipType = RotateFlipType.Rotate180FlipX;
+                rotateFlipType = RotateFlipType.Rotate180FlipX;
 
                 if (e.FlipX)
                 {
-                    rotaerFlipType = RotateFlipType.Rotate180FlipNone;
+                    rotateFlipType = RotateFlipType.Rotate180FlipNone;
                 }
             }
             else if (e.FlipX)
             {
-                rotaerFlipType = RotateFlipType.RotateNoneFlipX;
+                rotateFlipType = RotateFlipType.RotateNoneFlipX;
 
             }
 
@@ -77,57 +77,57 @@ namespace Dental.Acquisition.Camera.CariVu
             switch (e.Rotate)
             {
                 case RotateAmount.Rotate90:
-                    switch (rotaerFlipType)
+                    switch (rotateFlipType)
                     {
                         case RotateFlipType.RotateNoneFlipNone:
-                            rotaerFlipType = RotateFlipType.Rotate90FlipNone;
+                            rotateFlipType = RotateFlipType.Rotate90FlipNone;
                             break;
                         case RotateFlipType.Rotate180FlipX:
-                            rotaerFlipType = RotateFlipType.Rotate270FlipX;
+                            rotateFlipType = RotateFlipType.Rotate270FlipX;
                             break;
                         case RotateFlipType.Rotate180FlipNone:
-                            rotaerFlipType = RotateFlipType.Rotate270FlipNone;
+                            rotateFlipType = RotateFlipType.Rotate270FlipNone;
                             break;
                         case RotateFlipType.RotateNoneFlipX:
-                            rotaerFlipType = RotateFlipType.Rotate90FlipX;
+                            rotateFlipType = RotateFlipType.Rotate90FlipX;
                             break;
                         default:
                             break;
                     }
                     break;
                 case RotateAmount.Rotate180:
-                    switch (rotaerFlipType)
+                    switch (rotateFlipType)
                     {
                         case RotateFlipType.RotateNoneFlipNone:
-                            rotaerFlipType = RotateFlipType.Rotate180FlipNone;
+                            rotateFlipType = RotateFlipType.Rotate180FlipNone;
                             break;
                         case RotateFlipType.Rotate180FlipX:
-                            rotaerFlipType = RotateFlipType.RotateNoneFlipX;
+                            rotateFlipType = RotateFlipType.RotateNoneFlipX;
                             break;
                         case RotateFlipType.Rotate180FlipNone:
-                            rotaerFlipType = RotateFlipType.RotateNoneFlipNone;
+                            rotateFlipType = RotateFlipType.RotateNoneFlipNone;
                             break;
                         case RotateFlipType.RotateNoneFlipX:
-                            rotaerFlipType = RotateFlipType.Rotate180FlipX;
+                            rotateFlipType = RotateFlipType.Rotate180FlipX;
                             break;
                         default:
                             break;
                     }
                     break;
                 case RotateAmount.Rotate270:
-                    switch (rotaerFlipType)
+                    switch (rotateFlipType)
                     {
                         case RotateFlipType.RotateNoneFlipNone:
-                            rotaerFlipType = RotateFlipType.Rotate270FlipNone;
+                            rotateFlipType = RotateFlipType.Rotate270FlipNone;
                             break;
                         case RotateFlipType.Rotate180FlipX:
-                            rotaerFlipType = RotateFlipType.Rotate90FlipX;
+                            rotateFlipType = RotateFlipType.Rotate90FlipX;
                             break;
                         case RotateFlipType.Rotate180FlipNone:
-                            rotaerFlipType = RotateFlipType.Rotate90FlipNone;
+                            rotateFlipType = RotateFlipType.Rotate90FlipNone;
                             break;
                         case RotateFlipType.RotateNoneFlipX:
-                            rotaerFlipType = RotateFlipType.Rotate270FlipX;
+                            rotateFlipType = RotateFlipType.Rotate270FlipX;
                             break;
                         default:
                             break;
@@ -135,7 +135,7 @@ namespace Dental.Acquisition.Camera.CariVu
                     break;
             }
 
-            return rotaerFlipType;
+            return rotateFlipType;
         }
     }
 }
