@@ -23,7 +23,7 @@ namespace Dental.Acquisition.Camera
         private VideoCaptureDevice _captureDevice;
         private bool _isPreviewPaused;
         private CameraPowerStatus _powerStatus;
-        protected DateTime LastFrameRecieved;
+        protected DateTime LastFrameReceived;
         private Bitmap _softwareSnapshotFrame;
 
         public abstract IDevicePreferences DevicePreferences { get; }
@@ -236,7 +236,7 @@ namespace Dental.Acquisition.Camera
         {
             // The timestamp is updated even when paused or the frame is null, so it tracks device
             // activity rather than shown frames.
-            LastFrameRecieved = DateTime.Now;
+            LastFrameReceived = DateTime.Now;
             if (IsPreviewPaused)
             {
                 return;

@@ -13,7 +13,7 @@ namespace Dental.Acquisition.Camera
     /// </summary>
     public abstract class Frame : IFrame, IDisposable
     {
-        private Image _orginalBitmap;
+        private Image _originalBitmap;
         private string _originalBitmapPath;
 
         private Image _processedBitmap;
@@ -34,8 +34,8 @@ namespace Dental.Acquisition.Camera
         {
             // After caching, every read loads a new Image from the file, and GDI+ keeps that file
             // locked.
-            get => _orginalBitmap ?? Image.FromFile(_originalBitmapPath);
-            set => _orginalBitmap = value;
+            get => _originalBitmap ?? Image.FromFile(_originalBitmapPath);
+            set => _originalBitmap = value;
         }
 
         protected Image ProcessedBitmap
@@ -53,7 +53,7 @@ namespace Dental.Acquisition.Camera
             get
             {
                 var image = ProcessedBitmap;
-                var fromFile = _processedBitmap == null && _orginalBitmap == null && image != null;
+                var fromFile = _processedBitmap == null && _originalBitmap == null && image != null;
                 try
                 {
                     return PostProcess(ConvertFromBitmap(image)) ?? PostProcess(_source);
@@ -129,7 +129,7 @@ namespace Dental.Acquisition.Camera
                 return;
             }
 
-            _orginalBitmap?.Dispose();
+            _originalBitmap?.Dispose();
             _processedBitmap?.Dispose();
 
             if (!string.IsNullOrEmpty(_originalBitmapPath))

@@ -101,8 +101,8 @@ namespace Dental.Acquisition.Camera
         {
             // Insertions and removals are handled alike. Any multimedia or imaging-class PnP
             // change triggers a full rescan rather than a per-device update.
-            var td = (ManagementBaseObject) e.NewEvent["TargetInstance"];
-            var classGuid = td["ClassGUID"] as string;
+            var targetInstance = (ManagementBaseObject) e.NewEvent["TargetInstance"];
+            var classGuid = targetInstance["ClassGUID"] as string;
             if (classGuid != null && (new Guid(classGuid) == MultimediaClassGuid ||
                 new Guid(classGuid) == ImagingDeviceClassGuid))
                 EvaluateAttachedDevices();
@@ -140,20 +140,20 @@ namespace Dental.Acquisition.Camera
                             // First-party sources go before the first third-party one, so they
                             // stay grouped at the front in arrival order. Example: with [A1, A2,
                             // B1] and A first-party, A3 is inserted at index 2.
-                            var ind = -1;
+                            var index = -1;
                             foreach (var d in VideoSources.Where(d => !d.FirstPartyDevice))
                             {
-                                ind = VideoSources.IndexOf(d);
+                                index = VideoSources.IndexOf(d);
                                 break;
                             }
 
-                            if (ind == -1)
+                            if (index == -1)
                             {
                                 _dispatcher.Invoke(() => VideoSources.Add(attachedDevice.Source));
                             }
                             else
                             {
-                                _dispatcher.Invoke(() => VideoSources.Insert(ind, attachedDevice.Source));
+                                _dispatcher.Invoke(() => VideoSources.Insert(index, attachedDevice.Source));
                             }
                         }
                     }
