@@ -16,7 +16,7 @@ namespace Dental.Acquisition.Camera.CariVu
         {
             var processor = GetProcessor(context);
             var orientation = processor.ProcessFrame();
-            orientation.OrientationMode = context.OrientationModeMode;
+            orientation.OrientationMode = context.OrientationMode;
             orientation.FlippedViewOn = context.FlippedView;
             
             // The frame is converted to a GDI bitmap to apply the transform, then converted back
@@ -32,7 +32,7 @@ namespace Dental.Acquisition.Camera.CariVu
 
         FrameProcessorBase GetProcessor(AcquisitionContext context)
         {
-            switch (context.OrientationModeMode)
+            switch (context.OrientationMode)
             {
                 case OrientationMode.Ior:
                     return new FrameProcessorIor(context.FlippedView, context.ApplyFlipX, context.ApplyFlipY, context.CurrentFdiToothNo);

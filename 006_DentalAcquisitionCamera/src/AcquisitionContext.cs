@@ -8,7 +8,7 @@ namespace Dental.Acquisition.Camera
     /// </summary>
     public class AcquisitionContext : ICloneable
     {
-        public OrientationMode OrientationModeMode { get; set; }
+        public OrientationMode OrientationMode { get; set; }
 
         public bool FlippedView { get; set; }
 

@@ -385,7 +385,7 @@ namespace CariVu.Services
         {
             videoSource.CurrentContextCallback = () => new AcquisitionContext
                                                        {
-                                                           OrientationModeMode = _modulePreferences.OrientationMode,
+                                                           OrientationMode = _modulePreferences.OrientationMode,
                                                            FlippedView = _bangLibPreferences.FlippedView,
                                                            ApplyFlipX = _applyFlipX,
                                                            ApplyFlipY = _applyFlipY,
