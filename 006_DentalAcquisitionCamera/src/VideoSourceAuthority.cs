@@ -212,11 +212,10 @@ namespace Dental.Acquisition.Camera
             {
                 // Factories are tried in ascending PriorityRanking, and the first non-null source
                 // wins. An exception from any factory ends the search and yields null.
-                var source = _videoSourceFactories
+                return _videoSourceFactories
                     .OrderBy(vsf => vsf.PriorityRanking)
                     .Select(videoSourceFactory => videoSourceFactory.Create(device.Name, device.DeviceAddress))
                     .FirstOrDefault(videoSource => videoSource != null);
-                return source;
             }
             catch (Exception)
             {
