@@ -20,8 +20,8 @@ namespace CariVu.Converters
 
             var image = new BitmapImage();
 
-            // The supernumerary part is dropped, so the file name uses only the quadrant and tooth
-            // digits. For 11 the file is Tooth11.tiff.
+            // The prim (primary tooth) flag is dropped, so the file name uses only the quadrant and
+            // tooth digits. For 11 the file is Tooth11.tiff.
             var imageFile = FdiToothToImageFile((int) value);
             image.BeginInit();
             image.UriSource = new Uri(string.Format("pack://application:,,,/PeltaLor;component/Images/Tooth{0}.tiff", imageFile));
@@ -40,10 +40,10 @@ namespace CariVu.Converters
 
         internal static string FdiToothToImageFile(int fdiToothNumber)
         {
-            int quadrant, base10, supernumerary;
+            int quadrant, position, prim;
 
-            Teeth.SplitTooth(fdiToothNumber, out quadrant, out base10, out supernumerary);
-            return string.Format("{0}{1}", quadrant, base10);
+            Teeth.SplitTooth(fdiToothNumber, out quadrant, out position, out prim);
+            return string.Format("{0}{1}", quadrant, position);
         }
     }
 }

@@ -9,9 +9,9 @@ namespace CariVu.Services
 	/// </summary>
 	public class BangLibPracticeProvider : IPracticeProvider
 	{
-		public BangLibPracticeProvider(IBangLibProvider bangLib)
+		public BangLibPracticeProvider(IBangLibProvider bangLibProvider)
 		{
-			_bangLib = bangLib;
+			_bangLibProvider = bangLibProvider;
 		}
 
 		IntPtr Xdb
@@ -21,17 +21,17 @@ namespace CariVu.Services
 
 		IBangLib BangLib
 		{
-			get { return _bangLib.BangLib; }
+			get { return _bangLibProvider.BangLib; }
 		}
 
-		private readonly IBangLibProvider _bangLib;
+		private readonly IBangLibProvider _bangLibProvider;
 
 		public virtual string GetPracticeName()
 		{
 			// The buffer is filled by the native call; an empty result is replaced with
 			// "UnknownPractice" so callers never get an empty name.
 			var practiceNameStringBuilder = XdbBangLib.Param(string.Empty);
-			_bangLib.BangLib.XdbGetPracticeName(Xdb, practiceNameStringBuilder);
+			_bangLibProvider.BangLib.XdbGetPracticeName(Xdb, practiceNameStringBuilder);
 			var practiceName = practiceNameStringBuilder.ToString();
 
 			if (string.IsNullOrEmpty(practiceName))

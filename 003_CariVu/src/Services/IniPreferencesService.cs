@@ -17,18 +17,18 @@ namespace CariVu.Services
 	/// </summary>
 	internal class IniPreferencesService : IPreferencesService
 	{
-		private readonly IBangLibProvider _bangLib;
+		private readonly IBangLibProvider _bangLibProvider;
 		private readonly ILicenseProvider _licenseProvider;
 		private readonly IStoragePathProvider _pathProvider;
 
 		private readonly IniSettings _settings;
 
-		public IniPreferencesService(IStoragePathProvider pathProvider, IBangLibProvider bangLib, IModulePreferences modulePreferences, ILicenseProvider licenseProvider)
+		public IniPreferencesService(IStoragePathProvider pathProvider, IBangLibProvider bangLibProvider, IModulePreferences modulePreferences, ILicenseProvider licenseProvider)
 		{
 			_pathProvider = pathProvider;
 			_licenseProvider = licenseProvider;
-			BangLibPreferences = bangLib.BangLibPreferences;
-			_bangLib = bangLib;
+			BangLibPreferences = bangLibProvider.BangLibPreferences;
+			_bangLibProvider = bangLibProvider;
 			// Reads the new settings file when it exists; otherwise falls back to the legacy file
 			// in the working directory, and migration runs after the values are read.
 			var havingMigrated = TryGetNewCariVuSettings(out _settings);
@@ -225,7 +225,7 @@ namespace CariVu.Services
 
 		private IniSettings GetLegacyCariVuSettings()
 		{
-			var workingDir = _bangLib.WorkingDir;
+			var workingDir = _bangLibProvider.WorkingDir;
 			var settingsFile = Path.GetFileName(_pathProvider.GetCariVuSettingsPath()) ?? string.Empty;
 			return new IniSettings(Path.Combine(workingDir, settingsFile));
 		}

@@ -56,11 +56,11 @@ namespace CariVu.Services
 
             _processingChange = true;
 
-            var tempPatientBridge = _patientBridgeProvider.GetPatientBridge(args);
+            var patientBridge = _patientBridgeProvider.GetPatientBridge(args);
 
             try
             {
-                if (String.IsNullOrEmpty(tempPatientBridge.PatientId))
+                if (String.IsNullOrEmpty(patientBridge.PatientId))
                 {
                     throw new ArgumentNullException("PatientId");
                 }
@@ -69,29 +69,29 @@ namespace CariVu.Services
                 // updated, and nothing is reloaded.
                 var lastPatientId = CurrentPatient.ExternalId;
 
-                if (tempPatientBridge.PatientId.Equals(lastPatientId))
+                if (patientBridge.PatientId.Equals(lastPatientId))
                 {
-                    if (!tempPatientBridge.ImageId.IsNullOrEmpty())
+                    if (!patientBridge.ImageId.IsNullOrEmpty())
                     {
-                        CurrentPatient.ComparisonImageId = tempPatientBridge.ImageId;
+                        CurrentPatient.ComparisonImageId = patientBridge.ImageId;
                         ComparisonImageChangeEvent?.Invoke(this, CurrentPatient.ComparisonImageId);
                     }
 
-                    _preferences.ModulePreferences.PreferredModality = tempPatientBridge.PreferredModality;
+                    _preferences.ModulePreferences.PreferredModality = patientBridge.PreferredModality;
 
                     _processingChange = false;
                 }
                 else
                 {
-                    var patient = await GetPatientAsync(tempPatientBridge.PatientId);
-                    patient.ComparisonImageId = tempPatientBridge.ImageId;
+                    var patient = await GetPatientAsync(patientBridge.PatientId);
+                    patient.ComparisonImageId = patientBridge.ImageId;
 
                     // If there was no previous patient or no cached media, the change happens at
                     // once. Otherwise subscribers get PatientCanChange so they can confirm the
                     // change.
                     if (CurrentPatient.ExternalId.IsNullOrEmpty() || !_mediaStorageService.HasCachedMedia(lastPatientId))
                     {
-                        _preferences.ModulePreferences.PreferredModality = tempPatientBridge.PreferredModality;
+                        _preferences.ModulePreferences.PreferredModality = patientBridge.PreferredModality;
                         PatientCanChange(patient);
 
                         _processingChange = false;
@@ -100,7 +100,7 @@ namespace CariVu.Services
                     {
                         // The preferred modality is not set on this path. Subscribers receive the
                         // bridge so they can apply it.
-                        PatientChanging?.Invoke(this, new PatientChangingEventArgs(PatientCanChange, tempPatientBridge, patient));
+                        PatientChanging?.Invoke(this, new PatientChangingEventArgs(PatientCanChange, patientBridge, patient));
 
                         _processingChange = false;
                     }
@@ -122,7 +122,7 @@ namespace CariVu.Services
             {
                 _processingChange = false;
                 RaiseError?.Invoke(this, Resources.PatientChanging_Error_Unknown);
-                _logger.Error(LogUtil.WithException($"Unhandled exception while trying to switch patients to {tempPatientBridge?.PatientId}", e));
+                _logger.Error(LogUtil.WithException($"Unhandled exception while trying to switch patients to {patientBridge?.PatientId}", e));
             }
         }
 

@@ -419,10 +419,10 @@ namespace CariVu.ViewModel
                 }
 
                 currentFolder.Media.Insert(0, filmStripMedia);
-                var msg1 = new NotificationMessage<IMedia>(this, filmStripMedia.Media, string.Empty);
+                var message = new NotificationMessage<IMedia>(this, filmStripMedia.Media, string.Empty);
                 // The message token is the runtime type name of the item, so receivers must
                 // register with that same token.
-                MessengerInstance.Send(msg1, filmStripMedia.GetType().ToString());
+                MessengerInstance.Send(message, filmStripMedia.GetType().ToString());
 
                 if (!currentFolder.Equals(curFolder))
                 {
@@ -446,8 +446,8 @@ namespace CariVu.ViewModel
                 // SeriesNavigatorOnPropertyChanged made the series folder.
                 MediaFolderViewModel folder = ImageFolders.First(f => f.FilterOn);
                 folder.Media.Insert(0, filmStripMedia);
-                var msg2 = new NotificationMessage<IMedia>(this, filmStripMedia.Media, string.Empty);
-                MessengerInstance.Send(msg2, filmStripMedia.GetType().ToString());
+                var message = new NotificationMessage<IMedia>(this, filmStripMedia.Media, string.Empty);
+                MessengerInstance.Send(message, filmStripMedia.GetType().ToString());
 
                 folder.IsExpanded = true;
                 folder.FilterOn = true;

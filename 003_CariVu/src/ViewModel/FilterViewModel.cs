@@ -107,7 +107,7 @@ namespace CariVu.ViewModel
 
         private void SendFilterMessage()
         {
-            var msg = new ToothHistoryFilter
+            var filter = new ToothHistoryFilter
             {
                 XRayOn = XrayFilterEnabled,
                 PhotoOn = PhotoFilterEnabled,
@@ -117,7 +117,7 @@ namespace CariVu.ViewModel
             };
             // Assigning a new object each time lets the session treat every change as a new
             // filter.
-            _applicationSessionService.HistoryFilter = msg;
+            _applicationSessionService.HistoryFilter = filter;
         }
 
         private void PhotoClick(bool obj)

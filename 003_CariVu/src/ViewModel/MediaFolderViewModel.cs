@@ -118,11 +118,11 @@ namespace CariVu.ViewModel
                 // A failure to load the icon is swallowed and leaves FolderImage as it was.
                 try
                 {
-                    var bi3 = new BitmapImage();
-                    bi3.BeginInit();
-                    bi3.UriSource = new Uri($"pack://application:,,,/PeltaLor;component/Images/{_imageName}.png");
-                    bi3.EndInit();
-                    FolderImage = bi3;
+                    var folderImage = new BitmapImage();
+                    folderImage.BeginInit();
+                    folderImage.UriSource = new Uri($"pack://application:,,,/PeltaLor;component/Images/{_imageName}.png");
+                    folderImage.EndInit();
+                    FolderImage = folderImage;
                 }
                 catch
                 {
@@ -216,10 +216,10 @@ namespace CariVu.ViewModel
         {
             ViewModelLocator.NavigationService.NavigateTo(NavigationConstants.ToothAssignment);
             // Videos are excluded; CanExecute likewise needs at least one non-video item.
-            var vids = model.Media.Where(o => o.Media.Type != SydaviaMediaType.Video);
+            var stills = model.Media.Where(o => o.Media.Type != SydaviaMediaType.Video);
             var locator = (ViewModelLocator) Application.Current.Resources["Locator"];
             // Navigation happens before the tooth-assignment view model is populated.
-            locator.ToothAssignment.Populate(_patientService.CurrentPatient.ExternalId, vids);
+            locator.ToothAssignment.Populate(_patientService.CurrentPatient.ExternalId, stills);
         }
     }
 }

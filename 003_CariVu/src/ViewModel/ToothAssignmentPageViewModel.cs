@@ -50,10 +50,10 @@ namespace CariVu.ViewModel
             _patientService = patientService;
             _applicationSessionService = applicationSessionService;
             ImageFolders = new ObservableCollection<MediaFolder>();
-            var preferences2 = preferences.BangLibPreferences;
+            var bangLibPreferences = preferences.BangLibPreferences;
             // The numbering helper is told to use the other scheme when FDI notation is off, so
             // folder names follow the user's chosen notation.
-            _toothNo = new Dental.Teeth.Utility.ToothNo(!preferences2.UseFDINotation);
+            _toothNo = new Dental.Teeth.Utility.ToothNo(!bangLibPreferences.UseFDINotation);
         }
 
         private string PatientId { get; set; }

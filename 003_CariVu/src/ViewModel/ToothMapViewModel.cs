@@ -248,10 +248,10 @@ namespace CariVu.ViewModel
 					if (!AcquiringSeries)
 						return;
 
-					ToothRangeViewModel rvm = Ranges.FirstOrDefault(r => r.IsCurrent);
-					if (rvm != null)
+					ToothRangeViewModel rangeViewModel = Ranges.FirstOrDefault(r => r.IsCurrent);
+					if (rangeViewModel != null)
 					{
-						rvm.Captured = rvm.Teeth.ToRangeInt() == _applicationSessionService.AcquiredMedia.Media.ToothNumber;
+						rangeViewModel.Captured = rangeViewModel.Teeth.ToRangeInt() == _applicationSessionService.AcquiredMedia.Media.ToothNumber;
 					}
 
 					if (_applicationSessionService.AcquiredMedia.PresentMedia == false)

@@ -73,16 +73,16 @@ namespace CariVu.BangLib.Model
             {
                 // Every read loads the full image again from the native side, so callers should
                 // cache the result and avoid re-reading the property.
-                if (_bangLib.XimgLoad(_ximg) is var thumb && thumb == IntPtr.Zero)
+                if (_bangLib.XimgLoad(_ximg) is var image && image == IntPtr.Zero)
                     return null;
 
                 try
                 {
-                    return ImageSource(thumb);
+                    return ImageSource(image);
                 }
                 finally
                 {
-                    _bangLib.XimgFreeImg(thumb);
+                    _bangLib.XimgFreeImg(image);
                 }
             }
         }
