@@ -46,11 +46,10 @@ namespace CariVu.Converters
             
                 // The order is significant: the ClearVu enhancement runs first, then brightness
                 // and contrast are applied to its output, and GetResult produces the final image.
-                var finalImage = stillImage.StartProcessingFullImage()
+                return stillImage.StartProcessingFullImage()
                     .ApplyClearVu(applyClearVu,useClassic)
                     .ApplyBrightnessContrast()
                     .GetResult();
-                return finalImage;
            
         }
 

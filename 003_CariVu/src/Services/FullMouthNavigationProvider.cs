@@ -70,9 +70,7 @@ namespace CariVu.Services
             }
 
             // Single throws unless exactly one tooth on the other arch shares the position.
-            var newTooth = teeth.Single(o => o.PositionOnArch == oldtooth.PositionOnArch && !o.Arch.Equals(oldtooth.Arch));
-
-            return newTooth;
+            return teeth.Single(o => o.PositionOnArch == oldtooth.PositionOnArch && !o.Arch.Equals(oldtooth.Arch));
         }
 
         void PopulateTeeth()

@@ -211,8 +211,7 @@ namespace CariVu.Services
 		{
 			var absolutePath = _pathProvider.GetCariVuSettingsPath();
 
-			var settings = new IniSettings(Path.Combine(absolutePath));
-			return settings;
+			return new IniSettings(Path.Combine(absolutePath));
 		}
 
 		private bool TryGetNewCariVuSettings(out IniSettings settings)

@@ -11,9 +11,8 @@ namespace CariVu.ViewModel
         {
             get
             {
-                ICommand localCommand = _dropGuideCommand ??
-                                        (_dropGuideCommand = new DropCommand(OnGuideDropped));
-                return localCommand;
+                return _dropGuideCommand ??
+                       (_dropGuideCommand = new DropCommand(OnGuideDropped));
             }
         }
 

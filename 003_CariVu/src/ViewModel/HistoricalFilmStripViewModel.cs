@@ -112,12 +112,10 @@ namespace CariVu.ViewModel
 
         private void OnNewCompareRequestReceived(object sender, string id)
         {
-            var imageId = id;
-
-            if (string.IsNullOrEmpty(imageId))
+            if (string.IsNullOrEmpty(id))
                 return;
 
-            DisplayImage(imageId);
+            DisplayImage(id);
         }
 
         private void DisplayImage(string imageId)

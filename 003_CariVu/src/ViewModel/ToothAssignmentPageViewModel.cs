@@ -270,9 +270,8 @@ namespace CariVu.ViewModel
 
         private void SelectFirstUnassignedMedia()
         {
-            var selectedAassignmentMedia =
+            SelectedAssignmentMedia =
                 ImageFolders.FirstOrDefault(o => o.IsUnassigned)?.Media?.FirstOrDefault();
-            SelectedAssignmentMedia = selectedAassignmentMedia;
         }
     }
 }

@@ -592,10 +592,8 @@ namespace CariVu.ViewModel
 
 		private void OnSelected(ToothViewModel t)
 		{
-			ToothViewModel obj = t;
-
 			// if tooth is already selected, deselect and prevent selection of tooth in doctor and camera
-			if (obj.IsSelected)
+			if (t.IsSelected)
 			{
 				if (AcquiringSeries)
 					return;
@@ -605,9 +603,9 @@ namespace CariVu.ViewModel
 				return;
 			}
 
-			obj.IsSelected = true;
-			_toothSelectionService.DisplayText = obj.DisplayText;
-			_toothSelectionService.ActiveTeeth = _firstSelection = obj.ToothNumber;
+			t.IsSelected = true;
+			_toothSelectionService.DisplayText = t.DisplayText;
+			_toothSelectionService.ActiveTeeth = _firstSelection = t.ToothNumber;
 		}
 
 		private void OnMultipleSelected(ToothViewModel obj)
