@@ -81,7 +81,7 @@ namespace CariVu.ImageProcessing
                                 }
                             }
                             break;
-                        case 32:
+                        case PixelLayoutBGRA.SizeOf*8:
                             for (var y = 0; y < img.Height; y++)
                             {
                                 var t = (PixelLayoutBGRA*)(pd + img.WBys * y);
