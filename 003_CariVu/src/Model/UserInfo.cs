@@ -30,12 +30,12 @@ namespace CariVu.Model
         bool UseClearVu { get; set; }
         bool SaveAsIntraOral { get; set; }
 
-        YesNoPromptEnum SaveVideoOnExit { get; set; }  // Video migration to YesNoPromptEnum
+        YesNoPromptEnum SaveVideoOnExit { get; set; }
 
         string LastDeviceUsed { get; set; }
         AcquisitionModality PreferredModality { get; set; }
-        List<string> DeviceNames { get; set; }   // Device information stats
-        int VideoCompressionQuality { get; set; }  // Video quality stats
+        List<string> DeviceNames { get; set; }
+        int VideoCompressionQuality { get; set; }
 
         void UpdateUsageStats();
     }

@@ -6,7 +6,7 @@ namespace CariVu.Services
     public enum ApplicationFeature
     {
         Any,
-        VideoAcquisition,   // Video migration
+        VideoAcquisition,
         ComparisonMode,
         AlignmentAid,
         ClearVu,

@@ -5,6 +5,6 @@ namespace CariVu.Services
         /// <summary>
         /// An internal const: its text is compiled into each use within this assembly.
         /// </summary>
-        public const string MissingBangLibFeatureSaveVideo = "MissingBangLibFeature_SaveVideo";   // Video migration
+        public const string MissingBangLibFeatureSaveVideo = "MissingBangLibFeature_SaveVideo";
     }
 }

@@ -39,7 +39,7 @@ namespace CariVu.Services
 			ModulePreferences = modulePreferences;
 			PedalSettings = new PedalSettings();
 
-			// M2O: ClearVu is determined at packaging time now.
+			// ClearVu is determined at packaging time now.
 			ModulePreferences.UseClearVu = BangLibPreferences.ClearVu;
 
 			// ReadValues must run before the migration below, so the legacy values land in
