@@ -311,10 +311,10 @@ namespace CariVu.Algorithm.Core
 
             #region Method 2
 
-            var emguMorphOpenImage = new Image<Gray, byte>(width, height);
-            Emgu.CV.CvInvoke.MorphologyEx(emguInvertaChannelThresholdImage.Convert<Gray, byte>(), emguMorphOpenImage,
+            var emguErodedImage = new Image<Gray, byte>(width, height);
+            Emgu.CV.CvInvoke.MorphologyEx(emguInvertaChannelThresholdImage.Convert<Gray, byte>(), emguErodedImage,
                 Emgu.CV.CvEnum.MorphOp.Erode, kernel2, new System.Drawing.Point(-1, -1), 5, Emgu.CV.CvEnum.BorderType.Default, default(MCvScalar));
-            emguObjectOnlyMorphOpenedImage = ImageUtility.FindLargestObject(emguMorphOpenImage);
+            emguObjectOnlyMorphOpenedImage = ImageUtility.FindLargestObject(emguErodedImage);
             Image<Lab, float> emguCroppedImage = emguLabImage.CopyBlank();
             emguLabImage.Copy(emguCroppedImage, emguObjectOnlyMorphOpenedImage);
             // Channel 2 is b*; positive b* within the largest object marks yellowish, tooth-like
