@@ -353,23 +353,21 @@ namespace Dental.Acquisition.Camera
 
         protected void OnNewStill(NewFrameEventArgs args)
         {
-            // Raised asynchronously with BeginInvoke, so handlers run on pool threads and the
-            // capture loop is not blocked.
-            var handlers = NewStill;
-            if (handlers == null)
-            {
-                return;
-            }
-
-            foreach (EventHandler<NewFrameEventArgs> handler in handlers.GetInvocationList())
-            {
-                handler.BeginInvoke(this, args, null, null);
-            }
+            BeginInvokeEach(NewStill, args);
         }
 
         private void OnNewFrameAcquired(NewFrameEventArgs args)
         {
-            var handlers = NewFrame;
+            BeginInvokeEach(NewFrame, args);
+        }
+
+        /// <summary>
+        /// Raised asynchronously with BeginInvoke, so handlers run on pool threads and the capture
+        /// loop is not blocked. BeginInvoke takes a single target, so each handler is started on
+        /// its own.
+        /// </summary>
+        private void BeginInvokeEach(EventHandler<NewFrameEventArgs> handlers, NewFrameEventArgs args)
+        {
             if (handlers == null)
             {
                 return;
