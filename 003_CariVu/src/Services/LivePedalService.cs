@@ -212,16 +212,7 @@ namespace CariVu.Services
 				_lastCtsHolding = _serialPort.CtsHolding;
 				_lastDsrHolding = _serialPort.DsrHolding;
 			}
-			catch (System.IO.IOException) //intentionally swallow this, we can't read it - why complain
-			{
-				if (_serialPort != null)
-				{
-					if (_serialPort.IsOpen) _serialPort.Close();
-					_serialPort.Dispose();
-					_serialPort = null;
-				}
-			}
-			catch (UnauthorizedAccessException)
+			catch (Exception e) when (e is System.IO.IOException || e is UnauthorizedAccessException) //intentionally swallow this, we can't read it - why complain
 			{
 				StopSerial();
 			}
