@@ -298,12 +298,11 @@ namespace CariVu.ViewModel
 				_currentSeriesTeeth = _seriesNavigator.Teeth;
 				_currentSeriesTeeth.CollectionChanged += CurrentSeriesTeethOnCollectionChanged;
 				UpdateToothSelection();
-				Ranges.Clear();
 				if (_seriesNavigator.CurrentSeriesType != SeriesTypes.AdHoc)
 				{
 					// A series with no ranges for the current dentition flips between baby and
 					// adult teeth. The IsPrimary setter then updates the navigator, which raises
-					// "IsPrimary" and rebuilds Ranges again.
+					// "IsPrimary" and fills Ranges; the list is then cleared and rebuilt below.
 					if (_seriesNavigator.Teeth.Count == 0)
 						IsPrimary = !IsPrimary;
 				}
