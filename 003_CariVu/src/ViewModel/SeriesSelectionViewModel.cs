@@ -307,7 +307,7 @@ namespace CariVu.ViewModel
             var series = SeriesOptions.FirstOrDefault();
             // When unsaved edits exist this shows a prompt and returns true; the prompt's own
             // callback then does the switch.
-            if (series == null || HandleUnsavedChanges(series))
+            if (series == null || HandleUnsavedChanges(series, string.Empty))
                 return;
 
             foreach (var option in SeriesOptions)
@@ -475,7 +475,7 @@ namespace CariVu.ViewModel
 
         private void OnSeriesClick(SeriesViewModel series)
         {
-            if (HandleUnsavedChanges(series))
+            if (HandleUnsavedChanges(series, series.DisplayText))
                 return;
 
             foreach (var option in SeriesOptions)
@@ -487,9 +487,9 @@ namespace CariVu.ViewModel
 
         /// <summary>
         /// Clears the clicked option's selection straight away. True means a discard prompt was
-        /// shown and the caller must stop; its Yes callback then does the switch.
+        /// shown and the caller must stop; its Yes callback then does the switch to seriesName.
         /// </summary>
-        private bool HandleUnsavedChanges(SeriesViewModel series)
+        private bool HandleUnsavedChanges(SeriesViewModel series, string seriesName)
         {
             series.IsSelected = false;
             if ((!_editMode) || (SavingName.IsNullOrEmpty())) return false;
@@ -503,9 +503,7 @@ namespace CariVu.ViewModel
                     foreach (var option in SeriesOptions)
                         option.IsSelected = false;
                     series.IsSelected = true;
-                    _seriesNavigator.CurrentSeriesName = ReferenceEquals(series, CannedSeriesOptions.FirstOrDefault())
-                        ? string.Empty
-                        : series.DisplayText;
+                    _seriesNavigator.CurrentSeriesName = seriesName;
                     SeriesDescription = SavingName = string.Empty;
                 }, dlg => { }) {CanRemember = false};
             _dialogMessageService.RaiseMessage(discardChangesMessage);
