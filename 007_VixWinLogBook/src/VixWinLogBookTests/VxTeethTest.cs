@@ -1,4 +1,3 @@
-using Microsoft.Win32;
 using VixWinLogBook;
 
 namespace VixWinLogBookTests
@@ -9,7 +8,6 @@ namespace VixWinLogBookTests
     /// </summary>
     public class VxTeethTest
     {
-        private const string REGISTRY_PREFERENCES = @"Software\Caldavo\VixWin32\Preferences";
         private VxTeeth teeth;
         private string name;
         private string expected;
@@ -58,9 +56,7 @@ namespace VixWinLogBookTests
             }
             set
             {
-                RegistryKey keyPreferences = Registry.CurrentUser.CreateSubKey(REGISTRY_PREFERENCES);
-                keyPreferences.SetValue("ToothNumbering", value ? 1 : 0);
-                keyPreferences.Close();
+                VixWinTests.DisplayUSToothNumbering = value;
             }
         }
     }
