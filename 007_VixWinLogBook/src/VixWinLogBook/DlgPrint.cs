@@ -430,16 +430,8 @@ namespace VixWinLogBook
                 //pre-printing
                 do
                 {
-                    _linePos = 0;
                     _pages += 1;
-                    if (m_rdoGroupByPatient.Checked)
-                    {
-                        PrintByPatients(e, false);
-                    }
-                    else
-                    {
-                        PrintByImageTypes(e, false);
-                    }
+                    LayOutPage(e, false);
                 }
                 while (currentImageIndex < myImageList.Count);
 
@@ -459,32 +451,12 @@ namespace VixWinLogBook
             while (_currentPage < printDocument.PrinterSettings.FromPage &&
                 currentImageIndex < myImageList.Count)
             {
-                _linePos = 0;
-                if (m_rdoGroupByPatient.Checked)
-                {
-                    PrintByPatients(e, false);
-                }
-                else
-                {
-                    PrintByImageTypes(e, false);
-                }
+                LayOutPage(e, false);
                 _currentPage += 1;
             }
 
-            _linePos = 0;
-
             //printing or re-printing
-            if (m_rdoGroupByPatient.Checked)
-            {
-                // Pages before FromPage are laid out without drawing, so currentImageIndex arrives
-                // at the right row. For example, with FromPage 3, pages 1 and 2 are consumed
-                // silently.
-                PrintByPatients(e, (_currentPage >= printDocument.PrinterSettings.FromPage));
-            }
-            else
-            {
-                PrintByImageTypes(e, (_currentPage >= printDocument.PrinterSettings.FromPage));
-            }
+            LayOutPage(e, (_currentPage >= printDocument.PrinterSettings.FromPage));
 
             //check continuance
             if (currentImageIndex < myImageList.Count)
@@ -506,6 +478,24 @@ namespace VixWinLogBook
             {
                 e.HasMorePages = false;
                 _currentPage = 0;
+            }
+        }
+
+
+        /// <summary>
+        /// Lays out the next page in the chosen grouping from the top; it is drawn only when
+        /// Doprint is true, otherwise only currentImageIndex moves on.
+        /// </summary>
+        private void LayOutPage(PrintPageEventArgs e, bool Doprint)
+        {
+            _linePos = 0;
+            if (m_rdoGroupByPatient.Checked)
+            {
+                PrintByPatients(e, Doprint);
+            }
+            else
+            {
+                PrintByImageTypes(e, Doprint);
             }
         }
 
