@@ -98,9 +98,12 @@ namespace CariVu.Services
                     }
                     else
                     {
-                        // The preferred modality is not set on this path. Subscribers receive the
-                        // bridge so they can apply it.
-                        PatientChanging?.Invoke(this, new PatientChangingEventArgs(PatientCanChange, patientBridge, patient));
+                        // The preferred modality is set only when a subscriber confirms the change.
+                        PatientChanging?.Invoke(this, new PatientChangingEventArgs(confirmed =>
+                        {
+                            _preferences.ModulePreferences.PreferredModality = patientBridge.PreferredModality;
+                            PatientCanChange(confirmed);
+                        }, patientBridge, patient));
 
                         _processingChange = false;
                     }
