@@ -38,6 +38,11 @@ namespace VixWinLogBook
         string ImagesPath = "";
 
         Thread SelectionThread;
+        /// <summary>
+        /// Held by each DataLoad and DataUpdate worker for its whole run, so a worker started while
+        /// another one still runs waits for it instead of sharing myData and myImages with it.
+        /// </summary>
+        private object workerLock = new Object();
 
 		private BusinessLogic()
 		{
@@ -71,8 +76,8 @@ namespace VixWinLogBook
             ImagesPath = VixWin.DBPath;
             if (ImagesPath != null)
             {
-                // Join waits at most 500 ms. The new thread is started whether or not the previous
-                // worker has finished by then.
+                // Join waits at most 500 ms, so the caller is not held up. The new thread is
+                // started either way and waits on workerLock until the previous worker has finished.
                 if (SelectionThread != null &&
                     (SelectionThread.ThreadState & (ThreadState.Unstarted | ThreadState.Stopped)) == 0)
                 {
@@ -90,7 +95,10 @@ namespace VixWinLogBook
                 // the data set.
                 ThreadStart ts = new ThreadStart(delegate()
                     {
-                        DataLoadFunc(statusUpdate);
+                        lock (workerLock)
+                        {
+                            DataLoadFunc(statusUpdate);
+                        }
                     });
                 SelectionThread = new Thread(ts);
                 SelectionThread.Name = "DataLoad";
@@ -158,7 +166,13 @@ namespace VixWinLogBook
                     }
                     try
                     {
-                        ThreadStart ts = new ThreadStart(DataUpdateFunc);
+                        ThreadStart ts = new ThreadStart(delegate()
+                            {
+                                lock (workerLock)
+                                {
+                                    DataUpdateFunc();
+                                }
+                            });
                         SelectionThread = new Thread(ts);
                         SelectionThread.Name = "DataUpdate";
                         SelectionThread.Start();

@@ -2,6 +2,7 @@ using System;
 using System.Data;
 using System.IO;
 using System.Collections;
+using System.Threading;
 using Microsoft.Win32;
 using NUnit.Framework;
 using VixWinLogBook;
@@ -472,6 +473,35 @@ namespace VixWinLogBookTests
 
 			dv = Bl.ImageTypes;
 			Assert.AreEqual(5, dv.Count);
+		}
+
+		/// <summary>
+		/// The first load is held before it builds its data set and the second while it reads the
+		/// headers. The second waits for the first, so each load reports the whole archive and
+		/// neither takes up the other's data set half built.
+		/// </summary>
+		[Test]
+		public void Init_DuringALoad_WaitsForIt()
+		{
+			ArrayList counts = ArrayList.Synchronized(new ArrayList());
+			bool holdProcessing = true, holdStatus = true;
+			VxInfoEventHandler hold = delegate { if (holdProcessing) { holdProcessing = false; Thread.Sleep(1000); } };
+			VxInfoEventHandler loaded = delegate { counts.Add(Bl.Images.Count); };
+			Bl.Processing += hold;
+			Bl.DataLoaded += loaded;
+			try
+			{
+				Bl.Init(delegate { });
+				Bl.Init(delegate { if (holdStatus) { holdStatus = false; Thread.Sleep(1000); } });
+				for (int wait = 0; counts.Count < 2 && wait < 200; wait++)
+					Thread.Sleep(100);
+			}
+			finally
+			{
+				Bl.Processing -= hold;
+				Bl.DataLoaded -= loaded;
+			}
+			Assert.AreEqual(new int[] { 123, 123 }, counts.ToArray());
 		}
 
 		#endregion
@@ -1139,6 +1169,28 @@ namespace VixWinLogBookTests
 			Assert.IsTrue(dv.Find(Path.Combine(ImagePath, "7JHGKT04.JIF")) >= 0, "Filename: {0}", "7JHGKT04.JIF");
 
 			Assert.AreEqual(106, dv.Count);
+		}
+
+		/// <summary>
+		/// A filter set while a load is held before it builds its data set waits for the load and
+		/// then applies, instead of querying a data set that is not there yet.
+		/// </summary>
+		[Test]
+		public void ImageFilter_DuringALoad_WaitsForIt()
+		{
+			bool holdProcessing = true;
+			VxInfoEventHandler hold = delegate { if (holdProcessing) { holdProcessing = false; Thread.Sleep(1000); } };
+			Bl.Processing += hold;
+			try
+			{
+				Bl.Init(delegate { });
+				QueryData("(Type=4)");
+			}
+			finally
+			{
+				Bl.Processing -= hold;
+			}
+			Assert.AreEqual(2, Bl.Images.Count);
 		}
 
 		[Test]
